@@ -128,8 +128,8 @@ public class BombDefuse : MonoBehaviour {
     }
 
    /// <summary>
-   /// Runs once Timer reaches zero; killing the player does not stop the mission, so Update keeps
-   /// calling this each frame while MissionStart is true.
+   /// Runs once Timer reaches zero; deactivating last ends the mission, and OnDisable runs with
+   /// MissionStart still set.
    /// </summary>
    public void MissionFailed(){
        UIManager.Instance.POP_Text2("Time Up", GameObject.FindGameObjectWithTag("Player").transform, Color.red);
@@ -141,6 +141,7 @@ public class BombDefuse : MonoBehaviour {
         GameObject.FindGameObjectWithTag("Player").GetComponent<SpecialAttackParticle>().BombBlast();
         GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>().SetTrigger("Death");
         GameObject.FindGameObjectWithTag("Player").GetComponent<States>().Damage(GameObject.FindGameObjectWithTag("Player").GetComponent<States>().maxHealth,null);
+        gameObject.SetActive(false);
     }
 
    

@@ -26,7 +26,7 @@ public class CarHandler : MonoBehaviour {
 		}
 	}
 
-	private void OnDisbale()
+	private void OnDisable()
 	{
 		GetComponent<MapMarker>().NeedToHide();
 	}

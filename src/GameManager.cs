@@ -159,13 +159,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Character is written as 1 right before it is read, so Char is always 1 here and the Char ==
-    /// 2 branch never runs from this method.
+    /// Plays the character saved as "Character" (1 male, 2 female), 1 when none is saved.
     /// </summary>
     public void PlayerSelect()
     {
-        PlayerPrefs.SetInt("Character", 1);
-        Char = PlayerPrefs.GetInt("Character");
+        Char = PlayerPrefs.GetInt("Character", 1);
 
         if (Char  == 1)
         {
@@ -283,8 +281,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// suit 0 is civilian and suit 1 is hero; each call flips between them and swaps the avatar,
-    /// jump power, visible model, HUD sprite and swing or web buttons. Only the male skins are
-    /// toggled here, whichever character was chosen.
+    /// jump power, visible model, HUD sprite, swing or web buttons and the chosen character's
+    /// skins.
     /// </summary>
     public void SuitUpToggle()
     {
@@ -310,8 +308,8 @@ public class GameManager : MonoBehaviour
             }
 
 
-            MaleSkin.SetActive(false);
-            MaleHeroSkin.SetActive(true);
+            (isFemale ? FemaleSkin : MaleSkin).SetActive(false);
+            (isFemale ? FemaleHeroSkin : MaleHeroSkin).SetActive(true);
             suit = 1;
         }
 
@@ -330,8 +328,8 @@ public class GameManager : MonoBehaviour
             UIManager.Instance.StatesImage.sprite = HumanSprite;
             UIManager.Instance.SwingButton.SetActive(false);
             UIManager.Instance.WebshootButton.SetActive(false);
-            MaleSkin.SetActive(true);
-            MaleHeroSkin.SetActive(false);
+            (isFemale ? FemaleSkin : MaleSkin).SetActive(true);
+            (isFemale ? FemaleHeroSkin : MaleHeroSkin).SetActive(false);
             suit = 0;
         }
 
@@ -510,7 +508,7 @@ public class GameManager : MonoBehaviour
             // The camera rig parent and camera are placed at fixed offsets before the free-look
             // camera is re-enabled.
             Camera.main.gameObject.transform.parent.transform.localPosition = new Vector3(0, 2, 0);
-            Camera.main.gameObject.transform.position = new Vector3(0, -0.5f, 0 - 3.5f);
+            Camera.main.gameObject.transform.localPosition = new Vector3(0, -0.5f, 0 - 3.5f);
             Cam.enabled = true;
             Car = false;
             

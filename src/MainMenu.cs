@@ -19,11 +19,14 @@ public class MainMenu : MonoBehaviour
     public void Play()
     {
         Time.timeScale = 1;
+        StartCoroutine(Loading("GamePlay"));
     }
     public void GoogleAnalytic(string Msg)
     {
         try
         {
+            Debug.Log(Msg);
+            GoogleAnalyticsV4.instance.LogScreen(Msg);
         }
         catch
         {

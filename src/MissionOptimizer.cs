@@ -24,7 +24,7 @@ public class MissionOptimizer : MonoBehaviour
             // The wait comes first, so nothing is toggled until one full interval after enabling.
             // With Timer = 1, the first pass runs one second in.
             yield return new WaitForSeconds(delay);
-            for (int i = 0; i < transform.childCount - 1; i++)
+            for (int i = 0; i < transform.childCount; i++)
             {
                 for (int n = 0; n < transform.GetChild(i).transform.childCount; n++)
                 {

@@ -127,8 +127,8 @@ public class PositionManager : MonoBehaviour {
                     }
                 }
             }
-            GivePosition();
         }
+        GivePosition();
     }
     void GivePosition()
     {

@@ -378,7 +378,8 @@ public class PurchasingScript : MonoBehaviour, IStoreListener
             PlayerPrefs.SetInt("Point", 250);
             for (int i = 0; i < 7; i++)
             {
-                PlayerPrefs.SetInt("UnlockSkin" + i, 1);
+                PlayerPrefs.SetInt("UnlockSkin" + GameManager.Instance.MaleHeroSkin.name + i, 1);
+                PlayerPrefs.SetInt("UnlockSkin" + GameManager.Instance.FemaleHeroSkin.name + i, 1);
             }
 
             Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));

@@ -102,7 +102,7 @@ public class RaceModeManager : MonoBehaviour {
         RaceAnim =false;
 
         Camera.main.gameObject.transform.parent.transform.localPosition =new Vector3(0,2,0);
-        Camera.main.gameObject.transform.position =new Vector3(0,-0.5f,-3.5f);
+        Camera.main.gameObject.transform.localPosition =new Vector3(0,-0.5f,-3.5f);
         GameManager.Instance.Cam.enabled =true;
         GameManager.Instance.InRaceTrack =false;
         GameManager.Instance.Cam.focus =false;

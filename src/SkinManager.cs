@@ -26,7 +26,8 @@ public class SkinManager : MonoBehaviour
         else
             skin = GameManager.Instance.FemaleHeroSkin.GetComponent<Skins>();
 
-        ShowSkin(PlayerPrefs.GetInt("Skin" + skin.name));
+        CurrentSkin = PlayerPrefs.GetInt("Skin" + skin.name);
+        ShowSkin(CurrentSkin);
     }
 
     public void Right()

@@ -12,6 +12,7 @@ public class Stall : MonoBehaviour
         {
             UIManager.Instance.BuyPanel.SetActive(true);
             PlayerPrefs.SetInt("Stall", PlayerPrefs.GetInt("Stall") + 1);
+            MissionManager.Instance.StallMission();
         }
     }
     void OnTriggerExit(Collider other)

@@ -108,7 +108,7 @@ public class UIManager : MonoBehaviour
     }
     public void Restart()
     {
-        StartCoroutine(Loading("Gameplay"));
+        StartCoroutine(Loading("GamePlay"));
         Time.timeScale = 1;
     }
     public void MainMenu()

@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent moving straight toward its destination, no navmesh data.
+namespace UnityEngine.AI
+{
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public float distance;
+        public int mask;
+        public bool hit;
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        // There is no navmesh data: every point is on it.
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0, mask = areaMask, hit = true };
+            return true;
+        }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120;
+        public float acceleration = 8;
+        public float stoppingDistance;
+        public bool updatePosition = true;
+        public bool updateRotation = true;
+        public int areaMask = NavMesh.AllAreas;
+        public bool isStopped;
+        Vector3 dest;
+        bool path;
+        Vector3 vel;
+
+        public Vector3 destination { get { return path ? dest : transform.position; } set { SetDestination(value); } }
+        public bool hasPath { get { return path; } }
+        public bool pathPending { get { return false; } }
+        public Vector3 velocity { get { return vel; } set { vel = value; } }
+
+        // Distance on the ground plane to the destination (0 without a path).
+        public float remainingDistance
+        {
+            get
+            {
+                if (!path) return 0;
+                Vector3 d = dest - transform.position;
+                return new Vector3(d.x, 0, d.z).magnitude;
+            }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            dest = target;
+            path = true;
+            return true;
+        }
+
+        public void ResetPath() { path = false; vel = Vector3.zero; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
+
+        internal override void EngineUpdate(float dt)
+        {
+            vel = Vector3.zero;
+            if (!path || isStopped || dt <= 0) return;
+            Vector3 d = dest - transform.position;
+            d.y = 0;
+            float left = d.magnitude - stoppingDistance;
+            if (left <= 1e-4f) return;
+            float step = Mathf.Min(speed * dt, left);
+            Vector3 dir = d / d.magnitude;
+            if (updatePosition) transform.position += dir * step;
+            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+            vel = dir * (step / dt);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+// Stand-in for the Unity engine (UnityEngine): ParticleSystem, reduced to playing state and a forward collision ray.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct ParticleCollisionEvent
+    {
+        public Component colliderComponent;
+        public Vector3 intersection;
+        public Vector3 normal;
+        public Vector3 velocity;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public const float CollisionRange = 10;
+        public bool playOnAwake = true;
+        bool started, playing;
+        ParticleCollisionEvent? lastHit;
+
+        public bool isPlaying { get { Begin(); return playing; } }
+        public bool isStopped { get { return !isPlaying; } }
+        public bool isEmitting { get { return isPlaying; } }
+
+        void Begin() { if (!started) { started = true; playing = playOnAwake; } }
+
+        public void Play() { started = true; playing = true; }
+        public void Play(bool withChildren) { Play(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
+        public void Stop() { started = true; playing = false; }
+        public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Stop(); }
+        public void Pause() { Stop(); }
+        public void Clear() { }
+        public void Emit(int count) { }
+
+        // Each physics step: the first collider (triggers too) along the forward ray within range, not on this
+        // object or its parents, gets reported to this object's scripts.
+        internal void Step()
+        {
+            lastHit = null;
+            if (!isPlaying) return;
+            RaycastHit hit;
+            if (!Physics.Cast(transform.position, transform.forward, CollisionRange, Physics.AllLayers, true, transform, out hit)) return;
+            lastHit = new ParticleCollisionEvent
+            {
+                colliderComponent = hit.collider, intersection = hit.point, normal = hit.normal,
+                velocity = transform.forward * CollisionRange
+            };
+            gameObject.Message("OnParticleCollision", hit.collider.gameObject);
+        }
+
+        public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)
+        {
+            collisionEvents.Clear();
+            if (lastHit.HasValue && lastHit.Value.colliderComponent != null && lastHit.Value.colliderComponent.gameObject == go)
+                collisionEvents.Add(lastHit.Value);
+            return collisionEvents.Count;
+        }
+
+        internal override void AfterClone() { lastHit = null; }
+    }
+}

@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine (UnityEngine): Camera, renderers, materials, textures, sprites and gizmos, as plain data.
+using System;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width = 1, height = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        // Host: a blank sprite (so is `new Sprite()`).
+        public static Sprite Create() { return new Sprite(); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Material() { }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material[] mats = new Material[0];
+        internal override bool EngineEnabled { get { return enabled; } }
+
+        public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
+        public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
+        public Material material
+        {
+            get { return mats.Length > 0 ? mats[0] : null; }
+            set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
+        }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+
+        internal override void AfterClone() { mats = (Material[])mats.Clone(); }
+    }
+
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000;
+
+        // The first enabled camera tagged "MainCamera" on an active object.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in Host.Components<Camera>())
+                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+
+        public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1; } }
+
+        // Pixels from the bottom left, z the depth in front of the camera.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfH = Screen.height * 0.5f, halfW = Screen.width * 0.5f;
+            if (Math.Abs(p.z) < 1e-6f) return new Vector3(halfW, halfH, p.z);
+            float f = halfH / (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180);
+            return new Vector3(halfW + p.x / p.z * f, halfH + p.y / p.z * f, p.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 s = WorldToScreenPoint(position);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+}

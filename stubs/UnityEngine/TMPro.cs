@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine (TMPro): text components as plain data.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : MaskableGraphic
+    {
+        public string text = "";
+        public float fontSize = 36;
+        public bool enableAutoSizing;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text { }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine (UnityEngine.UI): Button, Image, Slider, Text as plain data.
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material;
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public Sprite sprite;
+        public Sprite overrideSprite;
+        public Type type;
+        public FillMethod fillMethod;
+        public bool preserveAspect;
+        float fill = 1;
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        internal override void AfterClone() { var e = new ButtonClickedEvent(); onClick.CopyTo(e); onClick = e; }
+    }
+
+    public class Slider : Selectable
+    {
+        public bool wholeNumbers;
+        float min, max = 1, val;
+
+        public float minValue { get { return min; } set { min = value; this.value = val; } }
+        public float maxValue { get { return max; } set { max = value; this.value = val; } }
+        public float value
+        {
+            get { return val; }
+            set
+            {
+                float v = Mathf.Clamp(value, min, max);
+                if (wholeNumbers) v = Mathf.Round(v);
+                val = v;
+            }
+        }
+        public float normalizedValue { get { return max > min ? (val - min) / (max - min) : 0; } set { this.value = min + (max - min) * value; } }
+    }
+}
