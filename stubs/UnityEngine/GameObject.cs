@@ -155,14 +155,14 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
-            Collect(type, includeInactive, list, true);
+            Collect(type, includeInactive, list, true, true);
             return list.Count > 0 ? list[0] : null;
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<Component>();
-            Collect(typeof(T), includeInactive, list, false);
+            Collect(typeof(T), includeInactive, list, false, true);
             T[] r = new T[list.Count];
             for (int i = 0; i < r.Length; i++) r[i] = (T)(object)list[i];
             return r;
@@ -170,17 +170,18 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
-            Collect(type, includeInactive, list, false);
+            Collect(type, includeInactive, list, false, true);
             return list.ToArray();
         }
-        void Collect(Type type, bool includeInactive, List<Component> list, bool first)
+        // The object itself is always searched; its children only while active (activeSelf).
+        void Collect(Type type, bool includeInactive, List<Component> list, bool first, bool self)
         {
-            if (!includeInactive && !ActiveChain()) return;
+            if (!self && !includeInactive && !activeSelf) return;
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) { list.Add(c); if (first) return; }
             foreach (Transform ch in trans.children)
             {
-                ch.go.Collect(type, includeInactive, list, first);
+                ch.go.Collect(type, includeInactive, list, first, false);
                 if (first && list.Count > 0) return;
             }
         }

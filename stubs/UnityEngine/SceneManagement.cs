@@ -181,7 +181,8 @@ namespace UnityEngine.SceneManagement
             }
             SceneData sd = new SceneData { name = name, loaded = true, buildIndex = buildOrder.IndexOf(name) };
             loaded.Add(sd);
-            active = sd;
+            // As in Unity, an additive load leaves the active scene as it is.
+            if (mode == LoadSceneMode.Single || active == null) active = sd;
             Time.levelLoadTime = Time.timeD;
             SceneData prev = building;
             building = sd;
