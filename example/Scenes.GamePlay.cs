@@ -35,7 +35,6 @@ public static partial class Scenes
         gm = Add<GameManager>(Obj("GameManager"));
         environment = Obj("Environment");
         gm.Environment = environment;
-        gm.PlayerDefultPosition = new Vector3(0, 0, 0);
         Obj("RCCInstance");                                     // GameManager destroys it 0.2 s in
         Box("Ground", null, new Vector3(0, -0.5f, 0), new Vector3(4000, 1, 4000));
         TimeManager sun = Add<TimeManager>(Obj("Directional Light"));
@@ -50,7 +49,7 @@ public static partial class Scenes
         states.UpdatedStamina = 10;
         states.UpdatedStrenght = 2;
         states.RewardedCapsules = 3;
-        SkinManager skins = Add<SkinManager>(Obj("SkinManager"));
+        Add<SkinManager>(Obj("SkinManager"));
         GameObject ads = Obj("Ads");
         Add<AdsReward>(ads);
         Add<UnityAdsHelper>(ads);
@@ -85,12 +84,6 @@ public static partial class Scenes
         }
     }
 
-    static T Need<T>(GameObject go) where T : Component
-    {
-        T c = go.GetComponent<T>();
-        return c != null ? c : go.AddComponent<T>();
-    }
-
     static void Under(Transform parent, params Component[] items)
     {
         foreach (Component c in items) c.transform.SetParent(parent, false);
@@ -113,7 +106,6 @@ public static partial class Scenes
         ui.HelpButtonSprites = new[] { Blank(), Blank() };
         Fill(ui, gamePlayPanel.transform);
         // Overlays live on the canvas itself, so they show whatever the HUD does.
-        Transform hud = gamePlayPanel.transform;
         foreach (GameObject panel in new[] { ui.PausePanel, ui.MissionCompletePanel, ui.MissionPanel, ui.StoryyMissionPanel,
             ui.LoadingPanel, ui.TimerPanel, ui.CapuslesPanel, ui.BuyPanel, ui.NoVideoPanel, ui.MsgPanel, ui.IAP })
             panel.transform.SetParent(canvas, false);
@@ -126,8 +118,8 @@ public static partial class Scenes
         Label("MsgText", ui.MsgPanel.transform);
         foreach (Button b in new[] { ui.DoubleJumpBuyButton, ui.WebShootsBuyButton, ui.SwingBuyButton })
             Label(b.name + "Text", b.transform, "Buy");
-        // SkinManager reads the skin button's label while the button is hidden (human form), and
-        // GetComponentInChildren always searches the object it is called on: the label is on it.
+        // SkinManager reads this label while the button is hidden (human form): it is on the button
+        // itself, which GetComponentInChildren always searches.
         Add<TextMeshProUGUI>(ui.SkinBuyButton.gameObject);
         Add<Animator>(ui.HelpButton.gameObject);
         Add<Image>(ui.Joystick);
@@ -318,7 +310,7 @@ public static partial class Scenes
         BoxCollider box = Add<BoxCollider>(enemyPrefab);
         box.center = new Vector3(0, 0.9f, 0);
         box.size = new Vector3(0.8f, 1.8f, 0.8f);
-        NavMeshAgentOn(enemyPrefab);
+        Add<UnityEngine.AI.NavMeshAgent>(enemyPrefab);           // speed 3.5, stopping distance 0 (EnemyAI needs < 1)
         Animator anim = Add<Animator>(enemyPrefab);
         anim.AddState("Idle", 1f);
         anim.AddEvent("Idle", 0.5f, "MonsterStep");
@@ -351,13 +343,6 @@ public static partial class Scenes
         enemyAI.LockOn = Obj("LockOn", lockCanvas.transform);
         enemyAI.LockOn.SetActive(false);
         Add<MapMarker>(enemyPrefab).markerSprite = Blank();
-    }
-
-    static void NavMeshAgentOn(GameObject go)
-    {
-        UnityEngine.AI.NavMeshAgent agent = Add<UnityEngine.AI.NavMeshAgent>(go);
-        agent.speed = 3.5f;
-        agent.stoppingDistance = 1f;
     }
 
     static GameObject Effect(string name, float life)

@@ -206,8 +206,12 @@ public class CoreTests
     public void Job09_StoreInitialisesAnswersUnpaidAndGrantsApprovedGoods()
     {
         Play.Start();
-        Assert.NotNull(typeof(PurchasingScript).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic
-            | System.Reflection.BindingFlags.Static).GetValue(null));
+        var controller = typeof(PurchasingScript).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Static);
+        controller.SetValue(null, null);                     // kept by an earlier test's store
+        Play.Do("call PurchasingScript.InitializePurchasing");
+        Assert.Contains("OnInitialized: PASS", Play.Log);
+        Assert.Equal(13, ((IStoreController)controller.GetValue(null)).products.all.Length);
         Play.Do("call PurchasingScript.BuyMyProduct6");
         Assert.Contains("OnPurchaseFailed: FAIL. Product: '15000_pack', PurchaseFailureReason: PaymentDeclined", Play.Log);
         Assert.Equal(0, Pref("Money"));
@@ -303,7 +307,15 @@ public class CoreTests
     [Fact]
     public void Job23_CameraStatesOrbitsBobbingLightLookAtDemoButtonsAndCleanUp()
     {
-        Play.Start();
+        Play.Start("GamePlay", () => { PlayerPrefs.SetInt("Mission", 3); PlayerPrefs.SetInt("Car", 1); });
+        Play.Do("goto FreeCar");
+        Play.Do("wait 0.1");
+        Play.Do("call GameManager.EnterCar");
+        Assert.True(GameManager.Instance.Car && Go("FreeLookCam").GetComponent<RCC_Camera>().enabled);
+        Play.Do("wait 0.5");
+        Play.Do("call GameManager.EnterCar");                 // out again: the camera is back behind the player [M10]
+        Assert.Equal(new Vector3(0, -0.5f, -3.5f), Camera.main.transform.localPosition);
+        Assert.True(!Go("FreeLookCam").GetComponent<RCC_Camera>().enabled && GameManager.Instance.Cam.enabled);
         Play.Do("call CameraManager.ChangeState Aim");
         Play.Do("wait 2");
         Assert.Equal("CameraManager.activeStateID = \"Aim\"", Show("CameraManager.activeStateID"));
@@ -311,7 +323,7 @@ public class CoreTests
         Assert.InRange(Go("Pivot").transform.localPosition.z, -2.1f, -1.9f);
         Assert.Equal(Go("Player").transform.position, Go("FreeLookCam").transform.position);
         Assert.InRange(Vector3.Distance(Camera.main.transform.GetChild(0).position, Camera.main.transform.position), 9.9f, 10.1f);
-        Assert.Contains(Go("Directional Light").transform.eulerAngles.y, new[] { 330f, 120f }.Select(a => Mathf.Round(a)));
+        Assert.Contains(Mathf.Round(Go("Directional Light").transform.eulerAngles.y), new[] { 330f, 120f });
         Assert.InRange(Go("Bird").transform.localPosition.z, -2f, 2f);
         Assert.NotEqual(2f, Go("Bird").transform.localPosition.z);
         Play.Do("call GameManager.SuitUpToggle");
@@ -341,7 +353,7 @@ public class CoreTests
         Assert.Equal(0, Pref("CharacterUnlock"));
         Play.Do("call StatesManager.BuyCapsules");
         Assert.Equal(0, Pref("HealthCap"));
-        Play.Do("call StatesManager.BuyRefill");
+        Play.Do("call StatesManager.BuyRefill");              // 100 is enough for the refill
         Assert.Equal(50, Pref("Money"));
         foreach (string skill in new[] { "BuyDoubeJump", "BuyWebShoots", "BuySwinging" })
         {

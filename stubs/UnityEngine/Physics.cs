@@ -317,10 +317,11 @@ namespace UnityEngine
             var oldTouching = touching;
             triggers = nowTriggers;
             touching = nowTouching;
-            foreach (var p in nowTriggers)
-                Send(p, oldTriggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            // Exits first, so leaving one trigger for another in a single step ends in the new one.
             foreach (var p in oldTriggers)
                 if (!nowTriggers.Contains(p) && Live(p.Item1) && Live(p.Item2)) Send(p, "OnTriggerExit");
+            foreach (var p in nowTriggers)
+                Send(p, oldTriggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
             foreach (var p in nowTouching)
             {
                 if (oldTouching.Contains(p)) continue;
