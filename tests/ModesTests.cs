@@ -8,7 +8,7 @@ public class ModesTests
     static Vector3 PlayerAt { get { return GameObject.Find("Player").transform.position; } }
 
     [Fact]
-    public void SplashCountsWhileGamePlayLoadsThenTheFirstLoadShowsTheMenu()
+    public void Job01_SplashCountsWhileGamePlayLoadsThenTheFirstLoadShowsTheMenu()
     {
         Play.Start("Splash");
         Assert.Equal("LoadingText: active, text \"33%\"", Play.Do("show LoadingText"));
@@ -19,7 +19,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void MainMenuOpensItsAddressesQuitsOnEscapeAndPlayLoadsTheGame()
+    public void M11_MainMenuOpensItsAddressesQuitsOnEscapeAndPlayLoadsTheGame()
     {
         Play.Start("MainMenu");
         Play.Do("call MainMenu.RateApp");
@@ -34,7 +34,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void TransporterCarriesThePlayerToItsMissionSceneAndBack()
+    public void Job17_TransporterCarriesThePlayerToItsMissionSceneAndBack()
     {
         Play.Start();
         Play.Do("goto Transporter");
@@ -67,7 +67,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void ArenaFightWonReportsAndPaysThenBackToTheCity()
+    public void Job19_ArenaFightWonReportsAndPaysThenBackToTheCity()
     {
         Arena("Strength", 100);
         Play.Do("input Attack 1");
@@ -85,7 +85,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void ArenaFightLostReportsAndPaysTen()
+    public void Arena_FightLostReportsAndPaysTen()
     {
         Arena("Health", 5);
         Play.Do("wait 15");
@@ -94,7 +94,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
+    public void Job20_RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
     {
         Play.Start();
         Play.Do("call RaceModeManager.EnterRaceTrack");
