@@ -20,12 +20,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     float currentSpeed;
 
-    /// <summary>Current speed along the car's forward in km/h (negative when reversing).</summary>
-    public float speed
-    {
-        get { return currentSpeed; }
-    }
-
     void Update()
     {
         float dt = Time.deltaTime;

@@ -16,11 +16,6 @@ public class FreeLookCam : UnityStandardAssets.Cameras.PivotBasedCameraRig
     public bool focus;
     public Transform focusTarget;
 
-    public Transform Target
-    {
-        get { return m_Target; }
-    }
-
     public void SetTarget(Transform newTransform)
     {
         m_Target = newTransform;

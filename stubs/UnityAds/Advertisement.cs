@@ -1,6 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): the ad service, which always has a video ready.
 using System;
-using UnityEngine;
 
 namespace UnityEngine.Advertisements
 {
@@ -14,7 +13,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback;
-        public string gamerSid;
     }
 
     public static class Advertisement
@@ -22,28 +20,6 @@ namespace UnityEngine.Advertisements
         /// <summary>The result the next Show answers with; goes back to Finished once used.
         /// Tests set it to see a skipped or failed video.</summary>
         public static ShowResult NextResult = ShowResult.Finished;
-
-        public static bool isInitialized { get; private set; }
-        public static bool isSupported { get { return true; } }
-        public static bool isShowing { get { return false; } }
-        public static bool debugMode;
-        public static string gameId { get; private set; }
-
-        public static void Initialize(string gameId)
-        {
-            Initialize(gameId, false);
-        }
-
-        public static void Initialize(string gameId, bool testMode)
-        {
-            Advertisement.gameId = gameId;
-            isInitialized = true;
-        }
-
-        public static bool IsReady()
-        {
-            return true;
-        }
 
         public static bool IsReady(string placementId)
         {
@@ -55,19 +31,9 @@ namespace UnityEngine.Advertisements
             Debug.Log("Advertisement.Load: " + placementId);
         }
 
-        public static void Show()
-        {
-            Show(null, null);
-        }
-
         public static void Show(string placementId)
         {
             Show(placementId, null);
-        }
-
-        public static void Show(ShowOptions showOptions)
-        {
-            Show(null, showOptions);
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

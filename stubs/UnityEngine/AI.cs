@@ -25,8 +25,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120;
-        public float acceleration = 8;
         public float stoppingDistance;
         public bool updatePosition = true;
         public bool updateRotation = true;
@@ -34,23 +32,6 @@ namespace UnityEngine.AI
         public bool isStopped;
         Vector3 dest;
         bool path;
-        Vector3 vel;
-
-        public Vector3 destination { get { return path ? dest : transform.position; } set { SetDestination(value); } }
-        public bool hasPath { get { return path; } }
-        public bool pathPending { get { return false; } }
-        public Vector3 velocity { get { return vel; } set { vel = value; } }
-
-        // Distance on the ground plane to the destination (0 without a path).
-        public float remainingDistance
-        {
-            get
-            {
-                if (!path) return 0;
-                Vector3 d = dest - transform.position;
-                return new Vector3(d.x, 0, d.z).magnitude;
-            }
-        }
 
         public bool SetDestination(Vector3 target)
         {
@@ -59,12 +40,8 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void ResetPath() { path = false; vel = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
-
         internal override void EngineUpdate(float dt)
         {
-            vel = Vector3.zero;
             if (!path || isStopped || dt <= 0) return;
             Vector3 d = dest - transform.position;
             d.y = 0;
@@ -74,7 +51,6 @@ namespace UnityEngine.AI
             Vector3 dir = d / d.magnitude;
             if (updatePosition) transform.position += dir * step;
             if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
-            vel = dir * (step / dt);
         }
     }
 }

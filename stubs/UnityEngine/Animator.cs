@@ -15,8 +15,6 @@ namespace UnityEngine
 
     public class Avatar : Object
     {
-        public bool isValid { get { return true; } }
-        public bool isHuman { get { return true; } }
     }
 
     public class AnimationClip : Object
@@ -39,9 +37,6 @@ namespace UnityEngine
         public float normalizedTime;
         public float speed;
         public bool loop;
-        public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (stateName ?? "")); } }
-        public bool IsName(string name) { return name == stateName || name == "Base Layer." + stateName; }
     }
 
     // Plain class, like a ScriptableObject; Object gives it Instantiate and Destroy.
@@ -90,9 +85,6 @@ namespace UnityEngine
 
         public float speed = 1;
         public Avatar avatar;
-        public bool applyRootMotion;
-
-        public static int StringToHash(string name) { unchecked { int h = 17; foreach (char ch in name) h = h * 31 + ch; return h; } }
 
         // Host: registers a state; the first one added is the default state, which never ends.
         public void AddState(string name, float length, params StateMachineBehaviour[] behaviours)
@@ -115,7 +107,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
@@ -123,12 +114,8 @@ namespace UnityEngine
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
-        // Not Unity API: whether a trigger is set and not yet used up.
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
 
         public void Play(string stateName) { pending = stateName; }
-        public void Play(string stateName, int layer) { pending = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { pending = stateName; }
 
         public Transform GetBoneTransform(HumanBodyBones bone)
         {
@@ -152,16 +139,12 @@ namespace UnityEngine
             return null;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(Current); }
-
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             State s = Current;
             if (s == null) return new AnimatorClipInfo[0];
             return new[] { new AnimatorClipInfo { clip = new AnimationClip(s.name, s.length), weight = 1 } };
         }
-
-        public bool IsInTransition(int layerIndex) { return false; }
 
         // The current state's name ("" before any state); not Unity API, for the host and tests.
         public string currentState { get { State s = Current; return s != null ? s.name : ""; } }

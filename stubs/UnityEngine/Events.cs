@@ -11,8 +11,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        // Not Unity API: how many listeners are added.
-        public int listenerCount { get { return listeners.Count; } }
         // Runs the listeners present when it starts, so a listener may add or remove listeners.
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
         internal void CopyTo(UnityEvent other) { other.listeners.AddRange(listeners); }

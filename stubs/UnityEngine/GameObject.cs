@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject, Component, Behaviour.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,14 +13,9 @@ namespace UnityEngine
         Transform trans;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name, typeof(Transform))
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, Type transformType)
         {
             this.name = name;
@@ -58,7 +52,6 @@ namespace UnityEngine
         }
         internal bool IsPrefab { get { return transform.root.gameObject.prefab; } }
         internal SceneManagement.SceneData Scene { get { return transform.root.gameObject.sceneData; } }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(Scene); } }
 
         public void SetActive(bool value)
         {
@@ -70,8 +63,6 @@ namespace UnityEngine
             if (live && !wasLive) Host.ActivateTree(this);
             else if (wasLive && !live) Host.DeactivateTree(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         // Replaces the Transform when T is a Transform type (such as RectTransform).
         internal void ReplaceTransform(Transform nt)
@@ -101,9 +92,6 @@ namespace UnityEngine
                 ReplaceTransform(nt);
                 return nt;
             }
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -119,29 +107,11 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (Component c in components)
                 if (!c.destroyed && c is T) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
             return list.ToArray();
         }
 
@@ -151,7 +121,6 @@ namespace UnityEngine
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
@@ -166,12 +135,6 @@ namespace UnityEngine
             T[] r = new T[list.Count];
             for (int i = 0; i < r.Length; i++) r[i] = (T)(object)list[i];
             return r;
-        }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            Collect(type, includeInactive, list, false, true);
-            return list.ToArray();
         }
         // The object itself is always searched; its children only while active (activeSelf).
         void Collect(Type type, bool includeInactive, List<Component> list, bool first, bool self)
@@ -196,13 +159,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = trans; t != null; t = t.parentRaw)
-                if (includeInactive || t.go.ActiveChain()) list.AddRange(t.go.GetComponents<T>());
-            return list.ToArray();
-        }
 
         // Calls `method` on every enabled script of this object (private too), with arg if it takes one.
         internal void Message(string method, object arg)
@@ -214,18 +170,6 @@ namespace UnityEngine
                 if (mb == null || mb.destroyed || !mb.enabled) continue;
                 Host.CallByName(mb, method, arg);
             }
-        }
-        public void SendMessage(string method) { SendMessage(method, null); }
-        public void SendMessage(string method, object value)
-        {
-            if (activeInHierarchy) Message(method, value);
-        }
-        public void SendMessage(string method, object value, SendMessageOptions options) { SendMessage(method, value); }
-        public void BroadcastMessage(string method, object value = null)
-        {
-            if (!activeInHierarchy) return;
-            Message(method, value);
-            foreach (Transform ch in trans.children.ToArray()) ch.go.BroadcastMessage(method, value);
         }
 
         // Active objects of loaded scenes only. A name with '/' is a path from a root (or from any object).
@@ -249,23 +193,13 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Host.AllObjects())
                 if (go.activeInHierarchy && go.tag == tag) return go;
             return null;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in Host.AllObjects())
-                if (go.activeInHierarchy && go.tag == tag) list.Add(go);
-            return list.ToArray();
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -277,21 +211,10 @@ namespace UnityEngine
         public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type, false); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string method) { go.SendMessage(method); }
-        public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-        public void BroadcastMessage(string method, object value = null) { go.BroadcastMessage(method, value); }
 
         // Hooks for built-in components (see the team contract).
         internal virtual bool EngineEnabled { get { return true; } }
@@ -315,7 +238,6 @@ namespace UnityEngine
                 if (mb != null) Host.EnabledChanged(mb);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledRaw && go != null && go.activeInHierarchy; } }
         internal override bool EngineEnabled { get { return enabledRaw; } }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 Time.timeD += FrameTime * Time.timeScale;
-                Time.unscaledD += FrameTime;
                 StartPass();
                 float dt = Time.deltaTime;
                 PhysicsStep(dt);
@@ -417,12 +416,6 @@ namespace UnityEngine
         {
             foreach (Invocation i in invokes)
                 if (ReferenceEquals(i.mb, mb) && (name == null || i.name == name)) i.dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            foreach (Invocation i in invokes)
-                if (!i.dead && ReferenceEquals(i.mb, mb) && (name == null || i.name == name)) return true;
-            return false;
         }
         static void InvokePass()
         {

@@ -12,11 +12,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public float deltaTime;
-        public int tapCount;
         public TouchPhase phase;
     }
 
@@ -30,8 +27,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        // A held control: when it went down and up (the frame in which that shows).
-        class Control { public bool held; public int downFrame = -1, upFrame = -1; }
+        // A held control: when it went down (the frame in which that shows).
+        class Control { public bool held; public int downFrame = -1; }
 
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, Control> buttons = new Dictionary<string, Control>();
@@ -65,21 +62,16 @@ namespace UnityEngine
             c.held = down;
             // Time.frameCount counts up as a frame begins, so the next frame is frameCount + 1.
             int next = Time.frameCount + 1;
-            if (down) c.downFrame = next; else c.upFrame = next;
+            if (down) c.downFrame = next;
         }
 
         static Control Find<K>(Dictionary<K, Control> d, K k) { Control c; return d.TryGetValue(k, out c) ? c : null; }
 
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-        public static bool GetButton(string buttonName) { Control c = Find(buttons, buttonName); return c != null && c.held; }
         public static bool GetButtonDown(string buttonName) { Control c = Find(buttons, buttonName); return c != null && c.downFrame == Time.frameCount; }
-        public static bool GetButtonUp(string buttonName) { Control c = Find(buttons, buttonName); return c != null && c.upFrame == Time.frameCount; }
 
-        public static bool GetKey(KeyCode key) { Control c = Find(keys, key); return c != null && c.held; }
         public static bool GetKeyDown(KeyCode key) { Control c = Find(keys, key); return c != null && c.downFrame == Time.frameCount; }
-        public static bool GetKeyUp(KeyCode key) { Control c = Find(keys, key); return c != null && c.upFrame == Time.frameCount; }
 
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }

@@ -6,18 +6,14 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
     public class Object
     {
         static int nextId;
         internal readonly int id = ++nextId;
         internal bool destroyed;
         string objName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return id; }
@@ -39,8 +35,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Host.QueueDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj, true); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -49,18 +43,9 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return Clone(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Clone(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return Clone(original, parent, worldPositionStays, null, null);
-        }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Clone(original, null, false, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Clone(original, parent, false, position, rotation);
         }
 
         static T Clone<T>(T original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot) where T : Object
@@ -198,7 +183,6 @@ namespace UnityEngine
 
         // Active objects of loaded scenes only; disabled components count.
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)FindObjectOfType(typeof(T), includeInactive); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
@@ -211,11 +195,6 @@ namespace UnityEngine
         {
             foreach (Object o in Find(type, includeInactive, true)) return o;
             return null;
-        }
-        public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            return new List<Object>(Find(type, includeInactive, false)).ToArray();
         }
 
         static IEnumerable<Object> Find(Type type, bool includeInactive, bool first)

@@ -19,18 +19,11 @@ namespace UnityEngine
         ParticleCollisionEvent? lastHit;
 
         public bool isPlaying { get { Begin(); return playing; } }
-        public bool isStopped { get { return !isPlaying; } }
-        public bool isEmitting { get { return isPlaying; } }
 
         void Begin() { if (!started) { started = true; playing = playOnAwake; } }
 
         public void Play() { started = true; playing = true; }
-        public void Play(bool withChildren) { Play(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
         public void Stop() { started = true; playing = false; }
-        public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Stop(); }
-        public void Pause() { Stop(); }
-        public void Clear() { }
-        public void Emit(int count) { }
 
         // Each physics step: the first collider (triggers too) along the forward ray within range, not on this
         // object or its parents, gets reported to this object's scripts.

@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
 
         // A key holding another type answers the default, as in Unity.
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -20,8 +19,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
     {
         public Texture2D texture;
         public Rect rect;
-        // Host: a blank sprite (so is `new Sprite()`).
-        public static Sprite Create() { return new Sprite(); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
     }
 
@@ -28,7 +26,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Texture mainTexture;
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
     }
 
     public class Renderer : Component
@@ -38,13 +35,6 @@ namespace UnityEngine
         internal override bool EngineEnabled { get { return enabled; } }
 
         public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
-        public Material material
-        {
-            get { return mats.Length > 0 ? mats[0] : null; }
-            set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
-        }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
 
         internal override void AfterClone() { mats = (Material[])mats.Clone(); }
     }
@@ -54,7 +44,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
 
         // The first enabled camera tagged "MainCamera" on an active object.
@@ -68,8 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1; } }
-
         // Pixels from the bottom left, z the depth in front of the camera.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -78,12 +65,6 @@ namespace UnityEngine
             if (Math.Abs(p.z) < 1e-6f) return new Vector3(halfW, halfH, p.z);
             float f = halfH / (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180);
             return new Vector3(halfW + p.x / p.z * f, halfH + p.y / p.z * f, p.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
     }
 

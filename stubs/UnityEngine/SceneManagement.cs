@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name;
         public bool loaded;
-        public int buildIndex = -1;
         public readonly int handle = ++count;
         static int count;
     }
@@ -20,18 +19,7 @@ namespace UnityEngine.SceneManagement
         readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data == null ? null : data.name; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
-        public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public int handle { get { return data == null ? 0 : data.handle; } }
-        public bool IsValid() { return data != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in Host.AllObjects())
-                if (go.transform.parent == null && go.Scene == data) list.Add(go);
-            return list.ToArray();
-        }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object o) { return o is Scene && ((Scene)o).data == data; }
@@ -50,7 +38,6 @@ namespace UnityEngine.SceneManagement
         }
 
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static readonly List<string> buildOrder = new List<string>();
         internal static readonly SceneData ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true };
         static readonly List<SceneData> loaded = new List<SceneData>();
         static SceneData active, building;
@@ -60,7 +47,6 @@ namespace UnityEngine.SceneManagement
 
         public static void Register(string name, Action build)
         {
-            if (!builders.ContainsKey(name)) buildOrder.Add(name);
             builders[name] = build;
         }
 
@@ -75,19 +61,11 @@ namespace UnityEngine.SceneManagement
             return active;
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return buildOrder.Count; } }
         public static Scene GetActiveScene() { return new Scene(active); }
-        public static Scene GetSceneAt(int i) { return new Scene(loaded[i]); }
         public static Scene GetSceneByName(string name)
         {
             for (int i = loaded.Count - 1; i >= 0; i--) if (loaded[i].name == name) return new Scene(loaded[i]);
             return new Scene(null);
-        }
-        public static bool SetActiveScene(Scene scene)
-        {
-            foreach (SceneData s in loaded) if (new Scene(s) == scene) { active = s; return true; }
-            return false;
         }
 
         static bool Known(string name)
@@ -96,11 +74,8 @@ namespace UnityEngine.SceneManagement
             Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
             return false;
         }
-        static string NameOf(int index) { return index >= 0 && index < buildOrder.Count ? buildOrder[index] : "#" + index; }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return;
@@ -110,7 +85,6 @@ namespace UnityEngine.SceneManagement
 
         // Progress advances over the following frames; the scene loads once it reaches 0.9 and activation is allowed.
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Known(sceneName)) return null;
@@ -120,7 +94,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(GetSceneByName(sceneName), sceneName); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(scene, scene.name); }
         static AsyncOperation Unload(Scene scene, string label)
         {
             SceneData data = null;
@@ -179,11 +152,10 @@ namespace UnityEngine.SceneManagement
                 foreach (SceneData s in loaded.ToArray()) DestroyScene(s);
                 active = null;
             }
-            SceneData sd = new SceneData { name = name, loaded = true, buildIndex = buildOrder.IndexOf(name) };
+            SceneData sd = new SceneData { name = name, loaded = true };
             loaded.Add(sd);
             // As in Unity, an additive load leaves the active scene as it is.
             if (mode == LoadSceneMode.Single || active == null) active = sd;
-            Time.levelLoadTime = Time.timeD;
             SceneData prev = building;
             building = sd;
             try { Host.Build(builders[name]); }

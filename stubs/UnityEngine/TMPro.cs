@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (TMPro): text components as plain data.
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -8,10 +7,7 @@ namespace TMPro
     {
         public string text = "";
         public float fontSize = 36;
-        public bool enableAutoSizing;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-
-    public class TextMeshPro : TMP_Text { }
 }

@@ -7,23 +7,15 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
-        public Sprite overrideSprite;
-        public Type type;
-        public FillMethod fillMethod;
-        public bool preserveAspect;
         float fill = 1;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
@@ -37,8 +29,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
     }
 
     public class Button : Selectable
@@ -54,7 +44,6 @@ namespace UnityEngine.UI
         public bool wholeNumbers;
         float min, max = 1, val;
 
-        public float minValue { get { return min; } set { min = value; this.value = val; } }
         public float maxValue { get { return max; } set { max = value; this.value = val; } }
         public float value
         {
@@ -66,6 +55,5 @@ namespace UnityEngine.UI
                 val = v;
             }
         }
-        public float normalizedValue { get { return max > min ? (val - min) / (max - min) : 0; } set { this.value = min + (max - min) * value; } }
     }
 }

@@ -87,10 +87,6 @@ namespace UnityEngine.Purchasing
             this.storeSpecificId = storeSpecificId;
             this.type = type;
         }
-
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
-        }
     }
 
     public class Product
@@ -151,7 +147,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider
@@ -185,11 +180,6 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
         {
             return new ConfigurationBuilder();
-        }
-
-        public HashSet<ProductDefinition> products
-        {
-            get { return new HashSet<ProductDefinition>(definitions); }
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
@@ -283,11 +273,6 @@ namespace UnityEngine.Purchasing
                 listener.OnPurchaseFailed(product, known != null
                     ? PurchaseFailureReason.PaymentDeclined
                     : PurchaseFailureReason.ProductUnavailable);
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(collection.WithID(productId));
             }
 
             public T GetExtension<T>() where T : IStoreExtension
