@@ -22,8 +22,8 @@ public static partial class Scenes
     static void BuildMainMenu()
     {
         MainMenu menu = Add<MainMenu>(Obj("MainMenu"));
-        menu.More = "https://play.google.com/store/apps/dev?id=spider.simulator";
-        menu.Rate = "market://details?id=spider.simulator";
+        menu.More = "https://example.com/more-apps";
+        menu.Rate = "https://example.com/rate";
         Fill(menu, Obj("Canvas").transform);
         menu.LoadingPanel.SetActive(false);
     }
@@ -43,9 +43,7 @@ public static partial class Scenes
         arena.Map = mapObject;
         arena.Tutorial = tutorial;
         arena.audio = Add<AudioSource>(arena.gameObject);
-        arena.CitySound = Clip();
-        arena.ArenaSound = Clip();
-        arena.CountDownSound = Clip();
+        FillArt(arena);
         Transform arenaUI = Obj("ArenaUI", canvas).transform;
         arena.Timer = Countdown("ArenaTimer", arenaUI);
         Fill(arena, arenaUI);                                   // BattleArenaPanel, BattleCompletePanel, BattleReporttxt
@@ -63,9 +61,7 @@ public static partial class Scenes
         race.Tutorial = tutorial;
         race.AnimationPos = arena.ArenaGround;                  // RaceCars sets its first car here
         race.audio = Add<AudioSource>(race.gameObject);
-        race.CitySound = Clip();
-        race.RaceSound = Clip();
-        race.CountDownSound = Clip();
+        FillArt(race);
         Transform raceUI = Obj("RaceUI", canvas).transform;
         race.Timer = Countdown("RaceTimer", raceUI);
         Fill(race, raceUI);                                     // RaceTrackPanel, RaceCompletePanel, PositionPanel
@@ -85,8 +81,7 @@ public static partial class Scenes
         positions.Race = false;                                 // no race until RaceStart
         positions.PositionPanelParent = race.PositionPanel;
         positions.lapstxt = Label("Laps", race.PositionPanel.transform);
-        positions.FinalLapClip = Clip();
-        positions.FirstPositionClip = Clip();
+        FillArt(positions);
 
         // Transporter (job 17): carries the player into the mission scene; comes back 60 s after use.
         GameObject gate = Box("Transporter", environment.transform, TransporterPos, new Vector3(3, 3, 3), true);

@@ -25,7 +25,7 @@ public class ModesTests
         Play.Do("call MainMenu.RateApp");
         Play.Do("input Escape 1");
         Play.Do("wait 0.04");
-        Assert.Contains("Application.OpenURL market://details?id=spider.simulator", Play.Log);
+        Assert.Contains("Application.OpenURL https://example.com/rate", Play.Log);
         Assert.Contains("Application.Quit", Play.Log);
         Play.Do("call MainMenu.Play");
         Assert.StartsWith("LoadingPanel: active", Play.Do("show LoadingPanel"));
