@@ -304,7 +304,14 @@ public static partial class Scenes
         Add<WebShootsEffect>(web).WebCage = Host.Prefab("WebCage");
         gm.WebShoot = web;
 
-        enemyPrefab = Host.Prefab("Enemy");
+        enemyAI = Enemy("Enemy");
+        enemyPrefab = enemyAI.gameObject;
+    }
+
+    /// <summary>An enemy prefab: the city's (calm false, patrols where its spawner says) or the arena's.</summary>
+    static EnemyAI Enemy(string name)
+    {
+        GameObject enemyPrefab = Host.Prefab(name);
         enemyPrefab.tag = "Enemy";
         enemyPrefab.layer = EnemyLayer;
         BoxCollider box = Add<BoxCollider>(enemyPrefab);
@@ -336,13 +343,14 @@ public static partial class Scenes
         view.viewRadius = 15;
         view.viewAngle = 120;
         view.targetMask = 1 << PlayerLayer;
-        enemyAI = Add<EnemyAI>(enemyPrefab);
+        EnemyAI enemyAI = Add<EnemyAI>(enemyPrefab);
         enemyAI.isHuman = true;
         enemyAI.RandomMoveRadius = 10;
         GameObject lockCanvas = Obj("EnemyCanvas", enemyPrefab.transform, new Vector3(0, 2.2f, 0));
         enemyAI.LockOn = Obj("LockOn", lockCanvas.transform);
         enemyAI.LockOn.SetActive(false);
         Add<MapMarker>(enemyPrefab).markerSprite = Blank();
+        return enemyAI;
     }
 
     static GameObject Effect(string name, float life)

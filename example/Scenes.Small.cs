@@ -38,7 +38,9 @@ public static partial class Scenes
         arena.ArenaPlayerPosition = ArenaCenter + new Vector3(0, 0, -4);
         arena.enemySpawnPosition = ArenaCenter + new Vector3(0, 0, 4);
         arena.RewardMoney = 1000;
-        arena.AI = enemyAI;
+        arena.AI = Enemy("ArenaEnemy");                         // calm until Fight's countdown ends
+        arena.AI.Calm = true;
+        arena.AI.PatrollingOrigin = arena.enemySpawnPosition;
         arena.GamePlayPanel = gamePlayPanel;
         arena.Map = mapObject;
         arena.Tutorial = tutorial;
@@ -114,7 +116,7 @@ public static partial class Scenes
         Transform points = Obj("Waypoints Container", null, TrackOrigin).transform;
         Vector3[] corners = { new Vector3(0, 0.5f, 80), new Vector3(80, 0.5f, 80), new Vector3(80, 0.5f, 0), new Vector3(0, 0.5f, 0) };
         for (int i = 0; i < corners.Length; i++)
-            Add<CheckPoints>(Obj("Checkpoint" + (i + 1), points, corners[i])).Radius = 12;   // > the AI's pass radius
+            Add<CheckPoints>(Obj("Checkpoint" + (i + 1), points, corners[i])).Radius = 20;   // > the AI cars' pass radius (15)
         GameObject grid = Obj("RaceCars", null, TrackOrigin);
         Add<RaceCars>(grid);
         for (int i = 0; i < RaceCarCount; i++)

@@ -159,6 +159,7 @@ public class ArenaModeManager : MonoBehaviour
 
         GameManager.Instance.Cam.enabled = true;
         GameManager.Instance.InArena = false;
+        GameManager.Instance.Controller.ControlsCheck ();
         GameManager.Instance.Cam.focus = false;
         Map.SetActive (true);
         audio.clip = CitySound;

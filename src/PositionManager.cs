@@ -31,6 +31,7 @@ public class PositionManager : MonoBehaviour {
     public void RaceStart(){
         // Random.Range with ints excludes the max, so a race runs 2 to 5 laps.
         TotalLaps =Random.Range(2,6);
+        FinalLap =false;
         GetCheckPoints();
         GetCars();
         Race = true;

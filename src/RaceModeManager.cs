@@ -105,6 +105,7 @@ public class RaceModeManager : MonoBehaviour {
         Camera.main.gameObject.transform.localPosition =new Vector3(0,-0.5f,-3.5f);
         GameManager.Instance.Cam.enabled =true;
         GameManager.Instance.InRaceTrack =false;
+        GameManager.Instance.Controller.ControlsCheck();
         GameManager.Instance.Cam.focus =false;
         Map.SetActive(true);
         audio.clip = CitySound;

@@ -19,6 +19,18 @@ public class States : MonoBehaviour
         anim = GetComponent<Animator>();
     }
 
+    /// <summary>
+    /// An enemy starts each activation (ThugHunt re-activates its thugs) with full health, alive.
+    /// </summary>
+    void OnEnable()
+    {
+        if (!Player)
+        {
+            Health = maxHealth;
+            IsDead = false;
+        }
+    }
+
     void Start()
     {
         if (Player)
@@ -38,6 +50,18 @@ public class States : MonoBehaviour
             UIManager.Instance.PlayerHealthBar.value = Health;
             UIManager.Instance.PlayerStaminaBar.maxValue = maxStamina;
             UIManager.Instance.PlayerStaminaBar.value = Stamina;
+        }
+    }
+
+    /// <summary>
+    /// StatesManager's refills give the player's Health back directly; a dead player so healed
+    /// lives again.
+    /// </summary>
+    void Update()
+    {
+        if (IsDead && Health > 0)
+        {
+            IsDead = false;
         }
     }
 

@@ -1,4 +1,5 @@
 // Jobs 1, 17, 19 and 20: start-up and menus, the Transporter, the arena and the race.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -51,17 +52,24 @@ public class ModesTests
         Assert.StartsWith("Transporter: active", Play.Do("show Transporter"));
     }
 
-    // Enters the arena and counts down to the fight; a saved Strength or Health sets the odds.
-    static void Arena(string key, int value)
+    static States PlayerStates { get { return GameObject.Find("Player").GetComponent<States>(); } }
+
+    // Enters the arena in hero form and counts down to the fight, which the opponent waits for;
+    // a saved Strength or Health sets the odds.
+    static void Arena(System.Action saved)
     {
-        Play.Start("GamePlay", () => PlayerPrefs.SetInt(key, value));
+        Play.Start("GamePlay", saved);
+        Play.Do("call GameManager.SuitUpToggle");
         Play.Do("call ArenaModeManager.EnterArena");
         Play.Do("wait 6");
         Assert.True(Vector3.Distance(PlayerAt, new Vector3(0, 0, 596)) < 2);
         Assert.Equal("ArenaFloor: active", Play.Do("show ArenaFloor"));
         Play.Do("call ArenaModeManager.StartFight false");
         Assert.Equal("ArenaTimer: active, text \"3\"", Play.Do("show ArenaTimer"));
-        Play.Do("wait 5");
+        Play.Do("wait 4.5");
+        Assert.Equal("ArenaTimer: active, text \"Fight..!!\"", Play.Do("show ArenaTimer"));
+        Assert.Equal(PlayerStates.maxHealth, PlayerStates.Health);
+        Play.Do("wait 0.5");
         Assert.Equal("ArenaTimer: inactive, text \"Fight..!!\"", Play.Do("show ArenaTimer"));
         Assert.StartsWith("GamePlayPanel: active", Play.Do("show GamePlayPanel"));
     }
@@ -69,7 +77,7 @@ public class ModesTests
     [Fact]
     public void Job19_ArenaFightWonReportsAndPaysThenBackToTheCity()
     {
-        Arena("Strength", 100);
+        Arena(() => PlayerPrefs.SetInt("Strength", 100));
         Play.Do("input Attack 1");
         Play.Do("wait 10");
         Assert.Equal("BattleReporttxt: active, text \"You Win\"", Play.Do("show BattleReporttxt"));
@@ -82,26 +90,49 @@ public class ModesTests
         Play.Do("wait 3");
         Assert.Equal("no object ArenaFloor", Play.Do("show ArenaFloor"));
         Assert.True(Vector3.Distance(PlayerAt, Vector3.zero) < 2);
+        Assert.StartsWith("SwingButton: active", Play.Do("show SwingButton"));
     }
 
     [Fact]
-    public void Arena_FightLostReportsAndPaysTen()
+    public void Arena_FightLostPaysTenThenTheHealedPlayerFightsTheRetryToAReport()
     {
-        Arena("Health", 5);
+        Arena(() => PlayerPrefs.SetInt("Health", 20));
         Play.Do("wait 15");
         Assert.Equal("BattleReporttxt: active, text \"You Loose\"", Play.Do("show BattleReporttxt"));
         Assert.Equal("prefs Money = 10", Play.Do("show prefs Money"));
+        Play.Do("call StatesManager.RegainHealth");          // no capsule left: the panel's ad
+        Play.Do("call AdsReward.RewardedVideoCapsules");
+        Play.Do("call StatesManager.RegainHealth");
+        Assert.False(PlayerStates.IsDead);
+        Play.Do("call ArenaModeManager.Retry");
+        Assert.StartsWith("BattleCompletePanel: inactive", Play.Do("show BattleCompletePanel"));
+        Play.Do("wait 15");
+        Assert.Equal("BattleReporttxt: active, text \"You Loose\"", Play.Do("show BattleReporttxt"));
+        Assert.Equal("prefs Money = 20", Play.Do("show prefs Money"));
     }
 
     [Fact]
-    public void Job20_RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
+    // Enters the track in hero form and counts down to the start.
+    static void Race()
     {
         Play.Start();
+        Play.Do("call GameManager.SuitUpToggle");
         Play.Do("call RaceModeManager.EnterRaceTrack");
         Play.Do("wait 4");
         Play.Do("call RaceModeManager.StartRace false");
         Play.Do("wait 5.5");
         Assert.StartsWith("PositionPanel: active", Play.Do("show PositionPanel"));
+    }
+
+    static bool Shown(string popUp)
+    {
+        return Object.FindObjectsOfType<FloatingText>().Any(t => t.FloatText.text == popUp);
+    }
+
+    [Fact]
+    public void Job20_RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
+    {
+        Race();
         int laps = PositionManager.Instance.TotalLaps;
         for (int lap = 1; lap <= laps; lap++)
         {
@@ -117,10 +148,23 @@ public class ModesTests
         Play.Do("wait 5.5");
         Assert.StartsWith("RaceCompletePanel: inactive", Play.Do("show RaceCompletePanel"));
         Assert.StartsWith("Laps: active, text \"1/", Play.Do("show Laps"));
+        for (int i = 4; i <= PositionManager.Instance.TotalLaps * 4; i++) Play.Do("goto Checkpoint" + (i % 4 + 1));
+        Assert.True(Shown("Final Lap"));
         Play.Do("call RaceModeManager.BackToCity");
         Play.Do("wait 2");
         Assert.Equal("no object RaceCar1", Play.Do("show RaceCar1"));
         Assert.StartsWith("Player: active", Play.Do("show Player"));
         Assert.Equal(new Vector3(0, -0.5f, -3.5f), Camera.main.transform.localPosition);
+        Assert.StartsWith("SwingButton: active", Play.Do("show SwingButton"));
+    }
+
+    [Fact]
+    public void Race_AiCarsAreCreditedWithTheirCheckpoints()
+    {
+        Race();
+        Play.Do("wait 14");                                 // the AI cars pass three corners
+        Play.Do("goto Checkpoint1");
+        Play.Do("goto Checkpoint2");
+        Assert.NotEqual("Position1: active, text \"RaceCar1\"", Play.Do("show Position1"));
     }
 }
