@@ -304,12 +304,12 @@ public static partial class Scenes
         Add<WebShootsEffect>(web).WebCage = Host.Prefab("WebCage");
         gm.WebShoot = web;
 
-        enemyAI = Enemy("Enemy");
+        enemyAI = EnemyPrefab("Enemy");
         enemyPrefab = enemyAI.gameObject;
     }
 
     /// <summary>An enemy prefab: the city's (calm false, patrols where its spawner says) or the arena's.</summary>
-    static EnemyAI Enemy(string name)
+    static EnemyAI EnemyPrefab(string name)
     {
         GameObject enemyPrefab = Host.Prefab(name);
         enemyPrefab.tag = "Enemy";

@@ -38,7 +38,7 @@ public static partial class Scenes
         arena.ArenaPlayerPosition = ArenaCenter + new Vector3(0, 0, -4);
         arena.enemySpawnPosition = ArenaCenter + new Vector3(0, 0, 4);
         arena.RewardMoney = 1000;
-        arena.AI = Enemy("ArenaEnemy");                         // calm until Fight's countdown ends
+        arena.AI = EnemyPrefab("ArenaEnemy");                  // calm until Fight's countdown ends
         arena.AI.Calm = true;
         arena.AI.PatrollingOrigin = arena.enemySpawnPosition;
         arena.GamePlayPanel = gamePlayPanel;

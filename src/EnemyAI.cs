@@ -62,7 +62,9 @@ public class EnemyAI : MonoBehaviour
                 {
                     transform.rotation = Quaternion.LookRotation(dir);
                 }
-                if (!Calm)
+                // Knocked back by the special attack (Attack.Confused plays FlyingBack): no attack
+                // until it ends.
+                if (!Calm && !anim.GetCurrentAnimatorStateInfo(0).IsName("FlyingBack"))
                 {
                     attack.Combat();
                 }

@@ -126,7 +126,7 @@ public class ThirdPersonCharacterController : MonoBehaviour
     /// <summary>
     /// Hero form once learned. The WebShoot state's behaviour throws the web.
     /// </summary>
-    public void WebShoot()
+    public void ShootWeb()
     {
         if (!GameManager.Instance.isHuman && CanWebShoots)
         {

@@ -52,7 +52,7 @@ public class ThirdPersonInputController : MonoBehaviour
         }
         if (Input.GetButtonDown("Web"))
         {
-            m_Character.WebShoot();
+            m_Character.ShootWeb();
         }
     }
 

@@ -106,6 +106,8 @@ public class CoreTests
         Play.Do("wait 5");
         Assert.False(enemy.GetComponent<EnemyAI>().WebHit || enemy.GetComponent<Animator>().GetBool("WebHit"));
         Assert.True(enemy.GetComponent<BoxCollider>().enabled && enemy.GetComponent<FieldOfView>().enabled);
+        Play.Do("wait 2");
+        Assert.False(enemy.GetComponent<EnemyAI>().WebHit);   // one press, one web
     }
 
     [Fact]
@@ -140,6 +142,22 @@ public class CoreTests
         Assert.True(PlayerStates.IsDead);
         Play.Do("wait 4.5");
         Assert.True(!first && !PlayerStates.IsDead);         // the scene restarted
+    }
+
+    [Fact]
+    public void Combat_KnockedBackEnemyDoesNotStrikeDuringFlyingBack()
+    {
+        Play.Start();
+        States enemy = Enemy(new Vector3(0, 0, 1.5f));
+        Press("Attack");
+        Play.Do("wait 0.7");
+        Play.Do("call GameManager.SpecialAttack");
+        Play.Do("wait 1.1");
+        Assert.Equal("FlyingBack", enemy.GetComponent<Animator>().currentState);
+        int health = PlayerStates.Health;
+        Play.Do("wait 1.3");
+        Assert.Equal("FlyingBack", enemy.GetComponent<Animator>().currentState);
+        Assert.Equal(health, PlayerStates.Health);
     }
 
     [Fact]

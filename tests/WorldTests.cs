@@ -38,7 +38,8 @@ public class WorldTests
         Assert.True(enemy.GetComponent<EnemyAI>().LockOn.activeSelf);
         Assert.True(Vector3.Distance(enemy.transform.position, Go("Player").transform.position) < 3);
         Host.Run(9);
-        Assert.Single(Go("MinionsSpawner").GetComponent<MinionsSpawner>().Spawns);
+        GameObject minion = Assert.Single(Go("MinionsSpawner").GetComponent<MinionsSpawner>().Spawns);
+        Assert.Equal(0, minion.transform.position.y, 0.01f);  // on the ground
         Assert.InRange(Go("Crowd1").GetComponent<Animator>().GetInteger("Style"), 1, 6);
         Play.Do("goto Crowd1");
         Host.Run(31);
@@ -167,9 +168,20 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job15_ThugHunt_KillingAllPays()
+    public void Job15_ThugHunt_KillingAllPaysAndTheReturnedHuntAgain()
     {
         Resume(3);
+        Hunt();
+        Assert.Equal(500, Money);
+        Assert.False(Active("Thugs1"));
+        Host.Run(20);
+        Hunt();
+        Assert.Equal(1000, Money);
+    }
+
+    static void Hunt()
+    {
+        Host.Run(1);                                         // a shown hunt hides its thugs 1 s later
         Take("Thugs1");
         for (int i = 1; i <= 3; i++)
         {
@@ -181,8 +193,6 @@ public class WorldTests
             Assert.True(Go("Thug" + i).GetComponent<States>().Health == 0);
         }
         Host.Run(3);
-        Assert.Equal(500, Money);
-        Assert.False(Active("Thugs1"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent moving straight toward its destination, no navmesh data.
+// Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent moving straight toward its destination, no navmesh data
+// (the colliders' tops stand for it).
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -14,11 +15,14 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
-        // There is no navmesh data: every point is on it.
+        // There is no navmesh data: the ground is the top of the colliders under the sample, found
+        // by a downward ray from maxDistance above it; none within maxDistance fails.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0, mask = areaMask, hit = true };
-            return true;
+            RaycastHit ground;
+            bool found = Physics.Raycast(sourcePosition + Vector3.up * maxDistance, Vector3.down, out ground, 2 * maxDistance, ~0);
+            hit = new NavMeshHit { position = found ? ground.point : sourcePosition, normal = Vector3.up, hit = found };
+            return found;
         }
     }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
         public float normalizedTime;
         public float speed;
         public bool loop;
+        public bool IsName(string name) { return stateName == name; }
     }
 
     // Plain class, like a ScriptableObject; Object gives it Instantiate and Destroy.
@@ -145,6 +146,8 @@ namespace UnityEngine
             if (s == null) return new AnimatorClipInfo[0];
             return new[] { new AnimatorClipInfo { clip = new AnimationClip(s.name, s.length), weight = 1 } };
         }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(Current); }
 
         // The current state's name ("" before any state); not Unity API, for the host and tests.
         public string currentState { get { State s = Current; return s != null ? s.name : ""; } }

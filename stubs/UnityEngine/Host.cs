@@ -45,8 +45,8 @@ namespace UnityEngine
                 ScriptPass(2);
                 StartPass();
                 ScriptPass(1);
-                EnginePass(false, dt);
                 CoroutinePass(false);
+                EnginePass(false, dt);              // animators, agents and cars after Update's coroutines, as in Unity
                 InvokePass();
                 ScriptPass(3);
                 CoroutinePass(true);
@@ -250,8 +250,9 @@ namespace UnityEngine
                     Call(mb, MsgsOf(mb.GetType()).onDisable);
                 }
             }
+            // Every child, also one its parent's OnDisable just deactivated: its scripts are still enabled.
             foreach (Transform ch in go.transform.children.ToArray())
-                if (!ch.go.destroyed && ch.go.activeSelfRaw) DeactivateTree(ch.go);
+                if (!ch.go.destroyed) DeactivateTree(ch.go);
         }
 
         internal static void EnabledChanged(MonoBehaviour mb)
