@@ -1,4 +1,4 @@
-// The start's typed commands (shared/jobs.md): wait, click, call, goto, input, show.
+// The start's typed commands (shared/jobs.md): wait, click, call, goto, input, touch, show.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -37,6 +37,9 @@ public static class Commands
                 case "input":
                     if (w.Length >= 3) return SetInput(string.Join(" ", w, 1, w.Length - 2), float.Parse(w[w.Length - 1], Inv));
                     break;
+                case "touch":
+                    if (w.Length == 3) return Touch(float.Parse(w[1], Inv), float.Parse(w[2], Inv));
+                    break;
                 case "show":
                     if (w.Length >= 3 && w[1] == "prefs") return Prefs(Rest(w, 2));
                     if (w.Length >= 2) return Show(Rest(w, 1));
@@ -64,6 +67,21 @@ public static class Commands
         if (!b.interactable) return name + " is not interactable";
         b.onClick.Invoke();
         Host.Frame();
+        return "";
+    }
+
+    /// <summary>
+    /// A finger on the right half of the screen moving by (dx, dy) pixels each frame; (0, 0) lifts it.
+    /// </summary>
+    static string Touch(float dx, float dy)
+    {
+        bool lift = dx == 0 && dy == 0;
+        Input.SetTouches(new UnityEngine.Touch
+        {
+            position = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f),
+            deltaPosition = new Vector2(dx, dy),
+            phase = lift ? TouchPhase.Ended : TouchPhase.Moved
+        });
         return "";
     }
 

@@ -26,8 +26,9 @@ public static partial class Scenes
     static EnemyAI enemyAI;             // enemyPrefab's EnemyAI (for ArenaModeManager.AI, MinionsSpawner.SpawnAI)
     const int PlayerLayer = 8, EnemyLayer = 9;
 
-    /// <summary>Set before loading "GamePlay" to build the tutorial in its step-by-step mode
-    /// (steps on game events, TutorialManager.Instance set) instead of all-in-one.</summary>
+    /// <summary>Set before loading "GamePlay" (the start's argument step-tutorial) to build the
+    /// tutorial in its step-by-step mode (steps on game events, TutorialManager.Instance set)
+    /// instead of all-in-one.</summary>
     public static bool StepTutorial;
 
     static void GamePlay()
@@ -143,6 +144,10 @@ public static partial class Scenes
         Add<Image>(adCall.DoubleButton);
         Add<Button>(adCall.DoubleButton);
         Hide(adCall.Loading, adCall.HelpPanel);
+        // Its close button, wired in the Inspector in Unity: `click MissionCloseButton`.
+        Button close = Add<Button>(Obj("MissionCloseButton", ui.MissionCompletePanel.transform));
+        Add<Image>(close.gameObject);
+        close.onClick.AddListener(() => ui.MissionCompletePanel.SetActive(false));
 
         Hide(ui.PausePanel, ui.MissionCompletePanel, ui.MissionPanel, ui.StoryyMissionPanel, ui.LoadingPanel, ui.TimerPanel,
             ui.CapuslesPanel, ui.BuyPanel, ui.NoVideoPanel, ui.MsgPanel, ui.IAP, ui.CarControls, ui.SpecialAttackButton,

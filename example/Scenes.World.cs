@@ -10,22 +10,22 @@ public static partial class Scenes
         Transform world = Obj("World").transform;
 
         // Story: MissionManager starts StoryMissionParent's children in order, one line each, and
-        // after the last shows the final line and the side missions.
+        // after the last shows the final line and the side missions. The suit-up is the fifth, as
+        // MissionManager shows the suit toggle from saved progress 5 on.
         MissionManager mm = Add<MissionManager>(Obj("MissionManager"));
         mm.StoryMissionParent = Obj("StoryMissions", world);
         mm.Dailoge = Label("Dailoge", canvas);
-        mm.Dailogues = new[] { "Suit up at the marked point", "Visit the stall", "Take the car",
-            "The city is yours: help its people" };
+        mm.Dailogues = new[] { "Meet your contact at the marked point", "Visit the stall", "Take the car",
+            "Go to the lookout", "Suit up at the marked point", "The city is yours: help its people" };
         Transform story = mm.StoryMissionParent.transform;
-        StorySmallMissions suitUp = Add<StorySmallMissions>(Zone("StoryPoint", story, new Vector3(-20, 0, -20), 4));
-        suitUp.Story = true;
-        suitUp.Suit = true;
-        Add<MapMarker>(Obj("StallMission", story, new Vector3(-40, 0, -20)));
+        Add<StorySmallMissions>(Zone("StoryPoint", story, new Vector3(-20, 0, -20), 4)).Story = true;
+        Add<Stall>(Zone("Stall", story, new Vector3(-40, 0, -20), 4));        // the shop, which closes its mission
         GameObject carMission = Obj("CarMission", story, new Vector3(-20, 0, -40));
         Add<MapMarker>(carMission);
         Car("MissionCar", carMission.transform, Vector3.zero);
+        Add<StorySmallMissions>(Zone("Lookout", story, new Vector3(20, 0, -40), 4));
+        Add<StorySmallMissions>(Zone("SuitUpPoint", story, new Vector3(0, 0, -20), 4)).Suit = true;
         for (int i = 0; i < story.childCount; i++) story.GetChild(i).gameObject.SetActive(false);
-        Add<Stall>(Zone("Stall", world, new Vector3(-40, 0, -20), 4));
 
         // What the first story mission brings in (GameManager.Story): a boss with its intro and roar.
         GameObject storyWorld = Obj("StoryWorld", world);

@@ -110,6 +110,7 @@ public class HelpInjured : MonoBehaviour
                 Civilian.AddComponent<Rigidbody>();
                 Civilian.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
                 GameManager.Instance.Helping = false;
+                FindObjectOfType<ThirdPersonCharacterController>().CivilianPicked = false;
                 GameManager.Instance.HospitalsHandler(false, null);
                 UIManager.Instance.SuitToggleButton.interactable = true;
                 // Deactivating last runs OnDisable with MissionStart still set.

@@ -129,6 +129,8 @@ public class TutorialManager : MonoBehaviour
     }
     public void NextTutorialEventAllInOne()
     {
+        // Start runs again on every return from the arena; the button keeps one listener.
+        UIManager.Instance.TutorialButton.onClick.RemoveListener(GamePlayTutorial);
         UIManager.Instance.TutorialButton.onClick.AddListener(GamePlayTutorial);
     }
     public void NextTutorialEvent()

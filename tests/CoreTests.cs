@@ -218,6 +218,11 @@ public class CoreTests
         Play.Do("wait 2.5");
         Assert.Equal("AdLoadingBar: inactive, value 1", Show("AdLoadingBar"));
         Assert.False(Active("Loading"));
+        Play.Do("click MissionCloseButton");
+        Assert.False(Active("MissionCompletePanel"));
+        Play.Do("call UIManager.MissionComplete");             // the next completion loads its ad again
+        Assert.Equal(2, Play.Log.Count(l => l == "Advertisement.Load: video"));
+        Assert.True(Active("Loading"));
     }
 
     [Fact]
@@ -285,8 +290,9 @@ public class CoreTests
         Play.Do("call TutorialManager.ArenaSkip");
         Assert.Equal(0, Pref("Tutorial"));
 
-        Scenes.StepTutorial = true;                          // the step-by-step mode: steps on game events
-        try { Play.Start("GamePlay", () => PlayerPrefs.SetInt("Mission", 3)); } finally { Scenes.StepTutorial = false; }
+        System.Console.SetIn(new System.IO.StringReader(""));
+        Program.Main(new[] { "step-tutorial" });             // the step-by-step mode: steps on game events
+        try { Play.Start("GamePlay", () => PlayerPrefs.SetInt("Mission", 5)); } finally { Scenes.StepTutorial = false; }
         Assert.Same(Go("TutorialManager").GetComponent<TutorialManager>(), TutorialManager.Instance);
         Assert.False(Active("TutorialSkipButton"));
         Play.Do("click TutorialButton");
@@ -325,7 +331,7 @@ public class CoreTests
     [Fact]
     public void Job23_CameraStatesOrbitsBobbingLightLookAtDemoButtonsAndCleanUp()
     {
-        Play.Start("GamePlay", () => { PlayerPrefs.SetInt("Mission", 3); PlayerPrefs.SetInt("Car", 1); });
+        Play.Start("GamePlay", () => { PlayerPrefs.SetInt("Mission", 5); PlayerPrefs.SetInt("Car", 1); });
         Play.Do("goto FreeCar");
         Play.Do("wait 0.1");
         Play.Do("call GameManager.EnterCar");
@@ -340,6 +346,15 @@ public class CoreTests
         Assert.InRange(Camera.main.fieldOfView, 39, 41);
         Assert.InRange(Go("Pivot").transform.localPosition.z, -2.1f, -1.9f);
         Assert.Equal(Go("Player").transform.position, Go("FreeLookCam").transform.position);
+        float yaw = Go("CameraManager").transform.eulerAngles.y;
+        Play.Do("touch 20 0");                                // a drag on the right half turns the view
+        Play.Do("wait 0.5");
+        Assert.NotEqual(yaw, Go("CameraManager").transform.eulerAngles.y);
+        Play.Do("touch 0 0");
+        Play.Do("wait 1");
+        yaw = Go("CameraManager").transform.eulerAngles.y;
+        Play.Do("wait 0.5");
+        Assert.Equal(yaw, Go("CameraManager").transform.eulerAngles.y, 0.01f);
         Assert.InRange(Vector3.Distance(Camera.main.transform.GetChild(0).position, Camera.main.transform.position), 9.9f, 10.1f);
         Assert.Contains(Mathf.Round(Go("Directional Light").transform.eulerAngles.y), new[] { 330f, 120f });
         Assert.InRange(Go("Bird").transform.localPosition.z, -2f, 2f);

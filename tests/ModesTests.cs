@@ -91,6 +91,9 @@ public class ModesTests
         Assert.Equal("no object ArenaFloor", Play.Do("show ArenaFloor"));
         Assert.True(Vector3.Distance(PlayerAt, Vector3.zero) < 2);
         Assert.StartsWith("SwingButton: active", Play.Do("show SwingButton"));
+        Assert.Equal("TutorialMsg: active, text \"Move with the joystick\"", Play.Do("show TutorialMsg"));
+        Play.Do("click TutorialButton");                      // the re-offered tutorial: one step a press
+        Assert.Equal("TutorialMsg: active, text \"Tap to jump\"", Play.Do("show TutorialMsg"));
     }
 
     [Fact]

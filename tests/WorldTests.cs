@@ -60,29 +60,31 @@ public class WorldTests
     {
         Play.Start();
         Play.Do("click HelpButton");
-        Assert.Equal("Suit up at the marked point", Go("Dailoge").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("Meet your contact at the marked point", Go("Dailoge").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("no active object Stall", Play.Do("goto Stall"));  // the stall opens with its mission
         Play.Do("goto StoryPoint");
         Assert.Equal(1, PlayerPrefs.GetInt("Mission"));
         Assert.Equal(500, Money);
-        Assert.False(GameManager.Instance.isHuman);
         Assert.False(Active("StoryPoint"));
         Play.Do("click HelpButton");
-        Assert.True(Active("StallMission"));
+        Assert.True(Active("Stall"));
         Assert.Equal("Visit the stall", Go("StoryMissionInfotxt").GetComponent<TMPro.TextMeshProUGUI>().text);
     }
 
     [Fact]
-    public void Story_AfterTheLast_FinalLineAndSideMissions()
+    public void Story_TheFifthSuitsUp_FinalLineSideMissionsAndTheToggleAfterAReload()
     {
-        Resume(2, false);
-        Assert.False(Active("SideMissions"));
+        Resume(4, false);
+        Assert.False(Active("SideMissions") || Active("SuitToggleButton"));
         Play.Do("click HelpButton");
-        Play.Do("goto MissionCar");
-        Play.Do("wait 0.1");
-        Play.Do("call GameManager.EnterCar");
+        Play.Do("goto SuitUpPoint");
+        Assert.False(GameManager.Instance.isHuman);
         Play.Do("click HelpButton");
         Assert.Equal("The city is yours: help its people", Go("Dailoge").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.True(Active("SideMissions"));
+        Play.Do("call UIManager.Restart");
+        Play.Do("wait 1");
+        Assert.True(Active("SideMissions") && Active("SuitToggleButton"));
     }
 
     [Fact]
@@ -93,14 +95,14 @@ public class WorldTests
         Play.Do("goto Stall");
         Assert.True(Active("BuyPanel"));
         Assert.Equal(2, PlayerPrefs.GetInt("Mission"));
-        Assert.False(Active("StallMission"));
+        Assert.False(Active("Stall"));
         Assert.True(Active("MissionCompletePanel"));
     }
 
     [Fact]
     public void Job13_BombDefuse_CountsDownPaysAndComesBack()
     {
-        Resume(3);
+        Resume(5);
         Take("Bomb1");
         Assert.True(Active("BombPoint1"));
         Host.Run(1);
@@ -116,7 +118,7 @@ public class WorldTests
     [Fact]
     public void Missions_RefusedInCivilianFormAndWhileBusy()
     {
-        Resume(3, false);
+        Resume(5, false);
         Play.Do("goto Bomb1");
         Assert.False(Active("MissionPanel"));
         Assert.Contains("Suit UP to Start The Mission", Pops());
@@ -134,7 +136,7 @@ public class WorldTests
     [Fact]
     public void M8_BombTimeUpBlowsUpThePlayerOnce()
     {
-        Resume(3);
+        Resume(5);
         Take("Bomb1");
         Host.Run(31);
         Assert.Equal(1, Host.AllObjects().Count(o => o.name == "Explosion(Clone)"));
@@ -146,7 +148,7 @@ public class WorldTests
     [Fact]
     public void Job14_HelpInjured_CarriesToHospitalAndPays()
     {
-        Resume(3);
+        Resume(5);
         Take("Help1");
         Assert.True(Active("Hospital1") && Active("Hospital2"));
         Assert.Equal(GameManager.Instance.PickUpPoint.transform, Go("Injured1").transform.parent);
@@ -159,18 +161,19 @@ public class WorldTests
     [Fact]
     public void HelpInjured_TimeUpDropsTheCivilian()
     {
-        Resume(3);
+        Resume(5);
         Take("Help1");
         Host.Run(31);
         Assert.Equal(Go("Help1").transform, Go("Injured1").transform.parent);
         Assert.False(Active("Hospital1") || Active("Help1") || GameManager.Instance.Helping);
+        Assert.False(Go("Player").GetComponent<ThirdPersonCharacterController>().CivilianPicked);
         Assert.Equal(0, Money);
     }
 
     [Fact]
     public void Job15_ThugHunt_KillingAllPaysAndTheReturnedHuntAgain()
     {
-        Resume(3);
+        Resume(5);
         Hunt();
         Assert.Equal(500, Money);
         Assert.False(Active("Thugs1"));
@@ -198,7 +201,7 @@ public class WorldTests
     [Fact]
     public void ThugHunt_LeavingTheAreaRestartsIt()
     {
-        Resume(3);
+        Resume(5);
         Take("Thugs1");
         Play.Do("goto Bomb1");
         Host.Run(0.1f);
@@ -212,7 +215,7 @@ public class WorldTests
     [Fact]
     public void Job16_FireRescue_HoseRescueAndSafePoint()
     {
-        Resume(3);
+        Resume(5);
         Take("Fire1");
         Host.Run(0.1f);
         Assert.False(Go("Flame").GetComponent<ParticleSystem>().isPlaying);
@@ -270,7 +273,7 @@ public class WorldTests
     [Fact]
     public void Job21_MapMarkersFollowAndFocus()
     {
-        Resume(3);
+        Resume(5);
         Host.Run(0.1f);
         Transform icon = Go("Bomb1Marker").transform;
         Assert.True(icon.gameObject.activeSelf);
@@ -284,7 +287,7 @@ public class WorldTests
     [Fact]
     public void M9_OptimizerChecksEveryGroupByRadius()
     {
-        Resume(3);
+        Resume(5);
         Host.Run(1.1f);
         Assert.False(Active("Billboard"));
         Assert.True(Active("FreeCar"));
@@ -297,7 +300,7 @@ public class WorldTests
     [Fact]
     public void M3_CarSwitchedOffHidesItsMarker()
     {
-        Resume(3);
+        Resume(5);
         Host.Run(0.1f);
         MapMarker marker = Go("FreeCar").GetComponent<MapMarker>();
         GameManager.Instance.Player.transform.position = new Vector3(400, 0, 400);
