@@ -242,11 +242,14 @@ public class WorldTests
         Assert.False(Active("Player"));
         Vector3 start = Go("MissionCar").transform.position;
         Play.Do("input Vertical 1");
-        Host.Run(1);
+        Host.Run(2);
         Assert.True(Vector3.Distance(start, Go("MissionCar").transform.position) > 2);
         Play.Do("input Vertical 0");
+        Host.Run(0.5f);
         Play.Do("call GameManager.EnterCar");
         Assert.True(Active("Player"));
+        Host.Run(4.6f);
+        Assert.Equal(0, Go("Player").transform.position.y, 0.01f);   // on the ground, not through it
         Play.Do("call GameManager.EnterCar");
         Assert.Equal(500, Money);
     }

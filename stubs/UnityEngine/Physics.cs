@@ -214,7 +214,8 @@ namespace UnityEngine
             Vector3 move = velocity * dt;
             transform.position += move;
             if (velocity.y > 0) return;
-            // Come to rest on top of a non-trigger collider that was below before the move.
+            // Come to rest on top of a non-trigger collider that was below before the move, or that
+            // the body overlaps from above (its centre over the top): Unity pushes it out on top.
             foreach (Shape own in shapes)
             {
                 if (own.c.isTrigger || own.rb != this) continue;
@@ -224,7 +225,7 @@ namespace UnityEngine
                     if (other.c.isTrigger || other.rb == this || !Collider.Overlap(now, other, 0)) continue;
                     float bottom = now.center.y - now.half.y;
                     float top = other.center.y + other.half.y;
-                    if (bottom - move.y < top - 0.05f) continue;
+                    if (bottom - move.y < top - 0.05f && now.center.y < top) continue;
                     transform.position += new Vector3(0, top - bottom, 0);
                     velocity = new Vector3(velocity.x, 0, velocity.z);
                     now = own.c.Snap();
