@@ -5,48 +5,33 @@ namespace RootMotion.FinalIK
 {
     public class IKSolverLookAt
     {
-        public class LookAtBone
-        {
-            public Transform transform;
-        }
-
         public Transform target;
-        public float IKPositionWeight = 1f;
-        public Vector3 IKPosition;
-        public LookAtBone head = new LookAtBone();
     }
 
     public class LookAtIK : MonoBehaviour
     {
         public IKSolverLookAt solver = new IKSolverLookAt();
+        Transform head;
 
         internal override void AfterClone()
         {
-            IKSolverLookAt copy = new IKSolverLookAt();
-            copy.target = solver.target;
-            copy.IKPositionWeight = solver.IKPositionWeight;
-            copy.IKPosition = solver.IKPosition;
+            solver = new IKSolverLookAt { target = solver.target };
             // The clone finds its own head bone again.
-            solver = copy;
+            head = null;
         }
 
         void LateUpdate()
         {
-            if (solver.target != null) solver.IKPosition = solver.target.position;
-            if (solver.target == null || solver.IKPositionWeight <= 0f) return;
-            Transform head = solver.head.transform;
+            if (solver.target == null) return;
             if (head == null)
             {
                 Animator animator = GetComponent<Animator>();
                 if (animator == null) return;
                 head = animator.GetBoneTransform(HumanBodyBones.Head);
-                solver.head.transform = head;
             }
-            if (head == null) return;
-            Vector3 direction = solver.IKPosition - head.position;
+            Vector3 direction = solver.target.position - head.position;
             if (direction.sqrMagnitude < 0.0001f) return;
-            Quaternion look = Quaternion.LookRotation(direction);
-            head.rotation = Quaternion.Slerp(head.rotation, look, Mathf.Clamp01(solver.IKPositionWeight));
+            head.rotation = Quaternion.LookRotation(direction);
         }
     }
 }

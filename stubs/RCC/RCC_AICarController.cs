@@ -5,12 +5,11 @@ public class RCC_AICarController : MonoBehaviour
 {
     /// <summary>Index of the waypoint the car drives to next; wraps to 0 after the last.</summary>
     public int currentWaypoint;
-    /// <summary>The waypoints' parent; found by the name "Waypoints Container" when not set.</summary>
-    public Transform waypointsContainer;
     /// <summary>Distance in units at which a waypoint counts as reached.</summary>
     public float nextWaypointPassRadius = 15f;
-    /// <summary>Turn rate in degrees a second.</summary>
-    public float turnSpeed = 180f;
+    // The waypoints' parent, found by the name "Waypoints Container"; turn rate in degrees a second.
+    Transform waypointsContainer;
+    const float TurnSpeed = 180f;
 
     /// <summary>Called by the car each frame while it canControl and AIController.</summary>
     internal void Steer(RCC_CarControllerV3 car, float dt, out float targetSpeed, out float turn)
@@ -39,7 +38,7 @@ public class RCC_AICarController : MonoBehaviour
         Vector3 forward = car.transform.forward;
         forward.y = 0f;
         float angle = Vector3.SignedAngle(forward, toWaypoint, Vector3.up);
-        turn = Mathf.Clamp(angle, -turnSpeed * dt, turnSpeed * dt);
+        turn = Mathf.Clamp(angle, -TurnSpeed * dt, TurnSpeed * dt);
         // Full speed when facing the waypoint, slowing for sharp turns so it does not circle it.
         targetSpeed = car.maxspeed * Mathf.Clamp(1f - Mathf.Abs(angle) / 90f, 0.25f, 1f);
     }

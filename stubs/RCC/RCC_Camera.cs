@@ -3,9 +3,8 @@ using UnityEngine;
 
 public class RCC_Camera : MonoBehaviour
 {
-    public RCC_CarControllerV3 playerCar;
-    public float distance = 6f;
-    public float height = 2f;
+    RCC_CarControllerV3 playerCar;
+    const float Distance = 6f, Height = 2f;
 
     public void SetPlayerCar(GameObject player)
     {
@@ -23,7 +22,7 @@ public class RCC_Camera : MonoBehaviour
         Vector3 back = car.forward;
         back.y = 0f;
         back = back.sqrMagnitude > 0f ? back.normalized : Vector3.forward;
-        transform.position = car.position - back * distance + Vector3.up * height;
+        transform.position = car.position - back * Distance + Vector3.up * Height;
         transform.LookAt(car.position);
     }
 }

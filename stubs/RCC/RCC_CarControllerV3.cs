@@ -11,12 +11,8 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public bool AIController;
     /// <summary>Top speed in km/h.</summary>
     public float maxspeed = 220f;
-    /// <summary>Speed gained in km/h a second.</summary>
-    public float acceleration = 60f;
-    /// <summary>Speed lost in km/h a second when slowing down.</summary>
-    public float brake = 200f;
-    /// <summary>Turn rate in degrees a second at full steer.</summary>
-    public float steerSpeed = 90f;
+    // Speed gained and lost in km/h a second; turn rate in degrees a second at full steer.
+    const float Acceleration = 60f, Brake = 200f, SteerSpeed = 90f;
 
     float currentSpeed;
 
@@ -41,11 +37,11 @@ public class RCC_CarControllerV3 : MonoBehaviour
         else
         {
             targetSpeed = Mathf.Clamp(Input.GetAxis("Vertical"), -1f, 1f) * maxspeed;
-            turn = Mathf.Clamp(Input.GetAxis("Horizontal"), -1f, 1f) * steerSpeed * dt;
+            turn = Mathf.Clamp(Input.GetAxis("Horizontal"), -1f, 1f) * SteerSpeed * dt;
         }
         targetSpeed = Mathf.Clamp(targetSpeed, -maxspeed, maxspeed);
         bool slowing = Mathf.Abs(targetSpeed) < Mathf.Abs(currentSpeed) || targetSpeed * currentSpeed < 0f;
-        currentSpeed = Mathf.MoveTowards(currentSpeed, targetSpeed, (slowing ? brake : acceleration) * dt);
+        currentSpeed = Mathf.MoveTowards(currentSpeed, targetSpeed, (slowing ? Brake : Acceleration) * dt);
         currentSpeed = Mathf.Clamp(currentSpeed, -maxspeed, maxspeed);
 
         // Turning needs the wheels to roll; a car at a standstill does not spin in place.

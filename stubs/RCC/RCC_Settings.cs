@@ -4,9 +4,7 @@ public class RCC_Settings
     public enum ControllerType
     {
         Keyboard,
-        Mobile,
-        XBox360One,
-        Custom
+        Mobile
     }
 
     public static RCC_Settings instance = new RCC_Settings();

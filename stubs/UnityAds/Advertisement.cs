@@ -17,10 +17,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>The result the next Show answers with; goes back to Finished once used.
-        /// Tests set it to see a skipped or failed video.</summary>
-        public static ShowResult NextResult = ShowResult.Finished;
-
         public static bool IsReady(string placementId)
         {
             return true;
@@ -38,8 +34,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            ShowResult result = NextResult;
-            NextResult = ShowResult.Finished;
+            ShowResult result = ShowResult.Finished;
             Debug.Log("Advertisement.Show: " + (placementId ?? "video") + " " + result);
             if (showOptions != null && showOptions.resultCallback != null)
             {

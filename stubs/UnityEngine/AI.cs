@@ -5,10 +5,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public Vector3 normal;
-        public float distance;
-        public int mask;
-        public bool hit;
     }
 
     public static class NavMesh
@@ -21,17 +17,14 @@ namespace UnityEngine.AI
         {
             RaycastHit ground;
             bool found = Physics.Raycast(sourcePosition + Vector3.up * maxDistance, Vector3.down, out ground, 2 * maxDistance, ~0);
-            hit = new NavMeshHit { position = found ? ground.point : sourcePosition, normal = Vector3.up, hit = found };
+            hit = new NavMeshHit { position = found ? ground.point : sourcePosition };
             return found;
         }
     }
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
-        public float stoppingDistance;
-        public bool updatePosition = true;
-        public bool updateRotation = true;
+        const float Speed = 3.5f;
         public int areaMask = NavMesh.AllAreas;
         public bool isStopped;
         Vector3 dest;
@@ -49,12 +42,11 @@ namespace UnityEngine.AI
             if (!path || isStopped || dt <= 0) return;
             Vector3 d = dest - transform.position;
             d.y = 0;
-            float left = d.magnitude - stoppingDistance;
+            float left = d.magnitude;
             if (left <= 1e-4f) return;
-            float step = Mathf.Min(speed * dt, left);
-            Vector3 dir = d / d.magnitude;
-            if (updatePosition) transform.position += dir * step;
-            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+            Vector3 dir = d / left;
+            transform.position += dir * Mathf.Min(Speed * dt, left);
+            transform.rotation = Quaternion.LookRotation(dir);
         }
     }
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public enum HumanBodyBones
     {
-        Hips = 0, LeftUpperLeg = 1, RightUpperLeg = 2, LeftLowerLeg = 3, RightLowerLeg = 4, LeftFoot = 5, RightFoot = 6,
-        Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftShoulder = 11, RightShoulder = 12, LeftUpperArm = 13,
-        RightUpperArm = 14, LeftLowerArm = 15, RightLowerArm = 16, LeftHand = 17, RightHand = 18, UpperChest = 54
+        LeftFoot = 5, RightFoot = 6, Spine = 7, Chest = 8, Head = 10, LeftHand = 17, RightHand = 18
     }
 
     public class Avatar : Object
@@ -20,23 +18,17 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
     public struct AnimatorClipInfo
     {
         public AnimationClip clip;
-        public float weight;
     }
 
     public struct AnimatorStateInfo
     {
         internal string stateName;
-        public float length;
-        public float normalizedTime;
-        public float speed;
-        public bool loop;
         public bool IsName(string name) { return stateName == name; }
     }
 
@@ -84,7 +76,6 @@ namespace UnityEngine
         float time;
         string pending;
 
-        public float speed = 1;
         public Avatar avatar;
 
         // Host: registers a state; the first one added is the default state, which never ends.
@@ -144,7 +135,7 @@ namespace UnityEngine
         {
             State s = Current;
             if (s == null) return new AnimatorClipInfo[0];
-            return new[] { new AnimatorClipInfo { clip = new AnimationClip(s.name, s.length), weight = 1 } };
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip(s.name, s.length) } };
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(Current); }
@@ -156,12 +147,7 @@ namespace UnityEngine
 
         AnimatorStateInfo Info(State s)
         {
-            if (s == null) return new AnimatorStateInfo { speed = speed };
-            return new AnimatorStateInfo
-            {
-                stateName = s.name, length = s.length, speed = speed, loop = s == states[0],
-                normalizedTime = s.length > 0 ? time / s.length : 0
-            };
+            return new AnimatorStateInfo { stateName = s != null ? s.name : "" };
         }
 
         void Call(State s, int kind)
@@ -223,8 +209,8 @@ namespace UnityEngine
             }
             if (!alive || current == null) return;
 
-            float step = dt * speed, from = time;
-            time += step;
+            float from = time;
+            time += dt;
             State cur = current;
             if (cur == states[0])
             {

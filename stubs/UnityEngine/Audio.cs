@@ -1,9 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine): AudioSource and AudioClip, silent; the source keeps what it last played.
+// Stand-in for the Unity engine (UnityEngine): AudioSource and AudioClip, silent.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 
@@ -12,10 +11,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
 
-        // Not Unity API: the clip last given to Play or PlayOneShot.
-        public AudioClip lastPlayed { get; private set; }
-
-        public void Play() { lastPlayed = clip; }
-        public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+        public void Play() { }
+        public void PlayOneShot(AudioClip clip) { }
     }
 }

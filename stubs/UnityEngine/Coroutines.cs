@@ -13,31 +13,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
-        public event Action<AsyncOperation> completed;
         internal void Finish()
         {
             isDone = true;
             progress = 1;
-            if (completed != null)
-            {
-                try { completed(this); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
         }
     }
 
@@ -60,7 +43,6 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.timeD + 1e-6 >= resumeAt;
             if (w is Coroutine) return ((Coroutine)w).done;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             return true;
         }
 
@@ -84,10 +66,9 @@ namespace UnityEngine
                 if (done) return;
                 if (!moved) { stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction)) { stack.Push((IEnumerator)y); continue; }
+                if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
                 wait = y;
                 if (y is WaitForSeconds) resumeAt = Time.timeD + ((WaitForSeconds)y).seconds;
-                if (y is CustomYieldInstruction && !((CustomYieldInstruction)y).keepWaiting) continue;
                 return;
             }
         }

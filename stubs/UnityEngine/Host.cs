@@ -45,11 +45,10 @@ namespace UnityEngine
                 ScriptPass(2);
                 StartPass();
                 ScriptPass(1);
-                CoroutinePass(false);
+                CoroutinePass();
                 EnginePass(false, dt);              // animators, agents and cars after Update's coroutines, as in Unity
                 InvokePass();
                 ScriptPass(3);
-                CoroutinePass(true);
                 ProcessDestroys();
                 objects.RemoveAll(o => o.destroyed);
                 coroutines.RemoveAll(c => c.done);
@@ -394,14 +393,13 @@ namespace UnityEngine
             }
         }
 
-        static void CoroutinePass(bool endOfFrame)
+        static void CoroutinePass()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
-                if ((co.wait is WaitForEndOfFrame) != endOfFrame) continue;
-                if (!endOfFrame && co.stepFrame == Time.frameCount) continue;
+                if (co.stepFrame == Time.frameCount) continue;
                 if (!co.Ready()) continue;
                 co.Step();
             }

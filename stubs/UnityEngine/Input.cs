@@ -5,10 +5,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32
+        Escape = 27
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved = 1, Ended = 3 }
 
     public struct Touch
     {
@@ -17,7 +17,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { Locked = 1 }
 
     public static class Cursor
     {
@@ -75,6 +75,5 @@ namespace UnityEngine
 
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
     }
 }

@@ -6,9 +6,6 @@ namespace UnityEngine
     public struct ParticleCollisionEvent
     {
         public Component colliderComponent;
-        public Vector3 intersection;
-        public Vector3 normal;
-        public Vector3 velocity;
     }
 
     public class ParticleSystem : Component
@@ -32,12 +29,8 @@ namespace UnityEngine
             lastHit = null;
             if (!isPlaying) return;
             RaycastHit hit;
-            if (!Physics.Cast(transform.position, transform.forward, CollisionRange, Physics.AllLayers, true, transform, out hit)) return;
-            lastHit = new ParticleCollisionEvent
-            {
-                colliderComponent = hit.collider, intersection = hit.point, normal = hit.normal,
-                velocity = transform.forward * CollisionRange
-            };
+            if (!Physics.Cast(transform.position, transform.forward, CollisionRange, -1, true, transform, out hit)) return;
+            lastHit = new ParticleCollisionEvent { colliderComponent = hit.collider };
             gameObject.Message("OnParticleCollision", hit.collider.gameObject);
         }
 

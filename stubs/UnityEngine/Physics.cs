@@ -5,14 +5,11 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public struct Ray
@@ -34,7 +31,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
     }
 
     // A collider's world shape at one moment: box center and half extents, or sphere center and radius (in half.x).
@@ -184,33 +180,22 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
-        public float drag;
         public bool isKinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
         Vector3 acceleration;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float m = mass > 0 ? mass : 1;
-            switch (mode)
-            {
-                case ForceMode.Force: acceleration += force / m; break;
-                case ForceMode.Acceleration: acceleration += force; break;
-                case ForceMode.Impulse: velocity += force / m; break;
-                default: velocity += force; break;
-            }
-        }
+        static readonly Vector3 Gravity = new Vector3(0, -9.81f, 0);
+
+        // A mass of 1: the force is the acceleration over the next step.
+        public void AddForce(Vector3 force) { acceleration += force; }
 
         internal void Integrate(float dt, List<Shape> shapes)
         {
             if (isKinematic) { acceleration = Vector3.zero; return; }
-            if (useGravity) velocity += Physics.gravity * dt;
+            if (useGravity) velocity += Gravity * dt;
             velocity += acceleration * dt;
             acceleration = Vector3.zero;
-            if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
             Vector3 move = velocity * dt;
             transform.position += move;
             if (velocity.y > 0) return;
@@ -236,8 +221,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public const int AllLayers = -1;
 
         sealed class PairComparer : IEqualityComparer<(Collider, Collider)>
         {
@@ -307,10 +290,8 @@ namespace UnityEngine
                 if (oldTouching.Contains(p)) continue;
                 Collider a = p.Item1, b = p.Item2;
                 if (a == null || b == null) continue;
-                Vector3 va = a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector3.zero;
-                Vector3 vb = b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero;
-                Tell(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va });
-                Tell(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb });
+                Tell(a, "OnCollisionEnter", new Collision { collider = b });
+                Tell(b, "OnCollisionEnter", new Collision { collider = a });
             }
 
             foreach (ParticleSystem ps in new List<ParticleSystem>(Host.Components<ParticleSystem>())) ps.Step();
@@ -363,7 +344,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, AllLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, -1); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

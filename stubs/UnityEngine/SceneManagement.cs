@@ -114,7 +114,7 @@ namespace UnityEngine.SceneManagement
             foreach (Op o in asyncLoads.ToArray())
             {
                 if (o.op.progress < 0.9f) o.op.progress = Math.Min(0.9f, o.op.progress + 0.3f);
-                else if (o.op.allowSceneActivation) { asyncLoads.Remove(o); queue.Add(o); }
+                else { asyncLoads.Remove(o); queue.Add(o); }
             }
             Process();
         }

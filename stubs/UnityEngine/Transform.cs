@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): Transform (hierarchy, world and local space; left-handed, Y up).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 localPositionRaw;
         internal Quaternion localRotationRaw = Quaternion.identity;
@@ -49,7 +48,6 @@ namespace UnityEngine
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.parentRaw) if (t == p) return true;
@@ -126,7 +124,6 @@ namespace UnityEngine
 
     public class UnityException : System.Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Selectable : Behaviour
@@ -41,7 +40,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public bool wholeNumbers;
         float min, max = 1, val;
 
         public float maxValue { get { return max; } set { max = value; this.value = val; } }
@@ -50,9 +48,7 @@ namespace UnityEngine.UI
             get { return val; }
             set
             {
-                float v = Mathf.Clamp(value, min, max);
-                if (wholeNumbers) v = Mathf.Round(v);
-                val = v;
+                val = Mathf.Clamp(value, min, max);
             }
         }
     }

@@ -21,21 +21,13 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public static class AppleAppStore
@@ -79,13 +71,11 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
     }
 
@@ -191,7 +181,7 @@ namespace UnityEngine.Purchasing
         {
             string storeId = storeIDs != null ? storeIDs.Get(CurrentStore()) : null;
             definitions.RemoveAll(d => d.id == id);
-            definitions.Add(new ProductDefinition(id, storeId ?? id, type));
+            definitions.Add(new ProductDefinition(id, storeId ?? id));
             return this;
         }
 
