@@ -316,14 +316,14 @@ public static partial class Scenes
     /// <summary>An enemy prefab: the city's (calm false, patrols where its spawner says) or the arena's.</summary>
     static EnemyAI EnemyPrefab(string name)
     {
-        GameObject enemyPrefab = Host.Prefab(name);
-        enemyPrefab.tag = "Enemy";
-        enemyPrefab.layer = EnemyLayer;
-        BoxCollider box = Add<BoxCollider>(enemyPrefab);
+        GameObject prefab = Host.Prefab(name);
+        prefab.tag = "Enemy";
+        prefab.layer = EnemyLayer;
+        BoxCollider box = Add<BoxCollider>(prefab);
         box.center = new Vector3(0, 0.9f, 0);
         box.size = new Vector3(0.8f, 1.8f, 0.8f);
-        Add<UnityEngine.AI.NavMeshAgent>(enemyPrefab);           // speed 3.5, stopping distance 0 (EnemyAI needs < 1)
-        Animator anim = Add<Animator>(enemyPrefab);
+        Add<UnityEngine.AI.NavMeshAgent>(prefab);           // speed 3.5, stopping distance 0 (EnemyAI needs < 1)
+        Animator anim = Add<Animator>(prefab);
         anim.AddState("Idle", 1f);
         anim.AddEvent("Idle", 0.5f, "MonsterStep");
         anim.AddState("Attack", 1f, new AttackDamage());
@@ -333,29 +333,29 @@ public static partial class Scenes
         anim.AddState("FlyingBack", 1.5f);
         anim.AddState("Shout", 2f);
         anim.AddEvent("Shout", 0.5f, "MonsterRoar");
-        Add<AudioSource>(enemyPrefab);
-        FillArt(Add<AnimationSoundHandler>(enemyPrefab));
-        States st = Add<States>(enemyPrefab);
+        Add<AudioSource>(prefab);
+        FillArt(Add<AnimationSoundHandler>(prefab));
+        States st = Add<States>(prefab);
         st.maxHealth = 100;
         st.Health = 100;
         st.maxStamina = 100;
         st.Stamina = 100;
-        Attack attack = Add<Attack>(enemyPrefab);
+        Attack attack = Add<Attack>(prefab);
         attack.AttackRadius = 1.5f;
         attack.AttackValue = 5;
         attack.CombatLayer = 1 << PlayerLayer;
-        FieldOfView view = Add<FieldOfView>(enemyPrefab);
+        FieldOfView view = Add<FieldOfView>(prefab);
         view.viewRadius = 15;
         view.viewAngle = 120;
         view.targetMask = 1 << PlayerLayer;
-        EnemyAI enemyAI = Add<EnemyAI>(enemyPrefab);
-        enemyAI.isHuman = true;
-        enemyAI.RandomMoveRadius = 10;
-        GameObject lockCanvas = Obj("EnemyCanvas", enemyPrefab.transform, new Vector3(0, 2.2f, 0));
-        enemyAI.LockOn = Obj("LockOn", lockCanvas.transform);
-        enemyAI.LockOn.SetActive(false);
-        Add<MapMarker>(enemyPrefab).markerSprite = Blank();
-        return enemyAI;
+        EnemyAI ai = Add<EnemyAI>(prefab);
+        ai.isHuman = true;
+        ai.RandomMoveRadius = 10;
+        GameObject lockCanvas = Obj("EnemyCanvas", prefab.transform, new Vector3(0, 2.2f, 0));
+        ai.LockOn = Obj("LockOn", lockCanvas.transform);
+        ai.LockOn.SetActive(false);
+        Add<MapMarker>(prefab).markerSprite = Blank();
+        return ai;
     }
 
     static GameObject Effect(string name, float life)
