@@ -219,6 +219,11 @@ public class ArenaModeManager : MonoBehaviour
         BattleCompletePanel.SetActive (false);
         GameManager.Instance.Player.transform.position = ArenaPlayerPosition;
         GameManager.Instance.Player.transform.rotation = Quaternion.Euler (Vector3.zero);
+        // The opponent that won is removed before the next one is spawned.
+        if (Enemy)
+        {
+            Destroy (Enemy.gameObject);
+        }
         EnemySpawn (true);
         // anim true keeps the camera controller off through the countdown (see Fight).
         StartFight (true);

@@ -167,6 +167,10 @@ public class TutorialManager : MonoBehaviour
  {
      TutorialPanel.SetActive(false);
      TutoialBlackPanel.SetActive(false);
+     for (int a = 0; a < TutorialFocus.Length; a++)
+     {
+         TutorialFocus[a].SetActive(false);
+     }
      Currentnum = 0;
      TutorialNum = 0;
      // Resetting the key to 0 lets TutorialStart run the tutorial again.

@@ -283,12 +283,16 @@ public class CoreTests
         Assert.Equal("TutorialMsg: active, text \"Tap to jump\"", Show("TutorialMsg"));
         Assert.True(Active("FocusJump") && !Active("FocusMove"));
         Assert.Equal(1, Pref("Tutorial"));
+        Play.Do("call TutorialManager.ArenaSkip");           // entering the arena: panels and marks off
+        Assert.False(Active("TutorialPanel"));
+        Assert.DoesNotContain(Go("TutorialManager").GetComponent<TutorialManager>().TutorialFocus, f => f.activeSelf);
+        Assert.Equal(0, Pref("Tutorial"));
+        Play.Do("call TutorialManager.Start");               // offered again, as back in the city
+        Assert.True(Active("FocusMove"));
         Play.Do("call TutorialManager.Skip");
-        Assert.False(Active("TutorialPanel") || Active("FocusJump"));
+        Assert.False(Active("TutorialPanel") || Active("FocusMove"));
         Assert.Equal(4, Pref("Tutorial"));
         Assert.StartsWith("StoryyMissionPanel: active", Show("StoryyMissionPanel"));
-        Play.Do("call TutorialManager.ArenaSkip");
-        Assert.Equal(0, Pref("Tutorial"));
 
         System.Console.SetIn(new System.IO.StringReader(""));
         Program.Main(new[] { "step-tutorial" });             // the step-by-step mode: steps on game events

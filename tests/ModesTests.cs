@@ -109,7 +109,9 @@ public class ModesTests
         Assert.False(PlayerStates.IsDead);
         Play.Do("call ArenaModeManager.Retry");
         Assert.StartsWith("BattleCompletePanel: inactive", Play.Do("show BattleCompletePanel"));
-        Play.Do("wait 15");
+        Play.Do("wait 4.5");                                  // the countdown: the opponent that won is gone
+        Assert.Equal(PlayerStates.maxHealth, PlayerStates.Health);
+        Play.Do("wait 10.5");
         Assert.Equal("BattleReporttxt: active, text \"You Loose\"", Play.Do("show BattleReporttxt"));
         Assert.Equal("prefs Money = 20", Play.Do("show prefs Money"));
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent moving straight toward its destination, no navmesh data
-// (the colliders' tops stand for it).
+// (the tops of the still scene's colliders stand for it, as a navmesh is baked from the still scene: colliders of
+// objects that move, those with a NavMeshAgent or a Rigidbody on them or a parent, are passed over).
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -11,12 +12,13 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
-        // There is no navmesh data: the ground is the top of the colliders under the sample, found
+        // There is no navmesh data: the ground is the top of the still colliders under the sample, found
         // by a downward ray from maxDistance above it; none within maxDistance fails.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             RaycastHit ground;
-            bool found = Physics.Raycast(sourcePosition + Vector3.up * maxDistance, Vector3.down, out ground, 2 * maxDistance, ~0);
+            bool found = Physics.Cast(sourcePosition + Vector3.up * maxDistance, Vector3.down, 2 * maxDistance, ~0, false,
+                c => c.GetComponentInParent<NavMeshAgent>() != null || c.GetComponentInParent<Rigidbody>() != null, out ground);
             hit = new NavMeshHit { position = found ? ground.point : sourcePosition };
             return found;
         }

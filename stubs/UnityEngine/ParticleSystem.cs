@@ -29,7 +29,7 @@ namespace UnityEngine
             lastHit = null;
             if (!isPlaying) return;
             RaycastHit hit;
-            if (!Physics.Cast(transform.position, transform.forward, CollisionRange, -1, true, transform, out hit)) return;
+            if (!Physics.Cast(transform.position, transform.forward, CollisionRange, -1, true, c => Physics.Under(transform, c.transform), out hit)) return;
             lastHit = new ParticleCollisionEvent { colliderComponent = hit.collider };
             gameObject.Message("OnParticleCollision", hit.collider.gameObject);
         }

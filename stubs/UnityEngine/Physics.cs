@@ -317,9 +317,9 @@ namespace UnityEngine
 
         static bool InMask(Collider c, int mask) { return (mask & (1 << c.gameObject.layer)) != 0; }
 
-        // The nearest collider along the ray; colliders holding the origin and those on `skip` or its parents are passed over.
+        // The nearest collider along the ray; colliders holding the origin and those `skip` answers true for are passed over.
         internal static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int mask, bool hitTriggers,
-            Transform skip, out RaycastHit hit)
+            Predicate<Collider> skip, out RaycastHit hit)
         {
             hit = new RaycastHit();
             if (direction.sqrMagnitude < 1e-12f) return false;
@@ -329,7 +329,7 @@ namespace UnityEngine
             foreach (Collider c in Host.Components<Collider>())
             {
                 if (!c.enabled || (c.isTrigger && !hitTriggers) || !InMask(c, mask) || c.Contains(origin)) continue;
-                if (skip != null && Under(skip, c.transform)) continue;
+                if (skip != null && skip(c)) continue;
                 float t; Vector3 n;
                 if (!c.RayHit(origin, d, out t, out n) || t > best) continue;
                 best = t; found = true;
@@ -338,7 +338,7 @@ namespace UnityEngine
             return found;
         }
 
-        static bool Under(Transform t, Transform root)
+        internal static bool Under(Transform t, Transform root)
         {
             for (; t != null; t = t.parent) if (t == root) return true;
             return false;
