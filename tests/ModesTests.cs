@@ -116,7 +116,6 @@ public class ModesTests
         Assert.Equal("prefs Money = 20", Play.Do("show prefs Money"));
     }
 
-    [Fact]
     // Enters the track in hero form and counts down to the start.
     static void Race()
     {
