@@ -81,7 +81,7 @@ public class BombDefuse : MonoBehaviour {
         UIManager.Instance.SuitToggleButton.interactable = false;
         UIManager.Instance.MissionStartButton.onClick.RemoveAllListeners();
         if(!Story){
-             GameManager.Instance.GoogleAnalytic("Bomb Difuse Mission Complete");
+             GameManager.Instance.GoogleAnalytic("Bomb Difuse Mission Started");
         }
     }
 
@@ -91,8 +91,8 @@ public class BombDefuse : MonoBehaviour {
             Timer -= Time.deltaTime;
             // Example: Timer 75.4 gives minutes "1" and seconds "15"; seconds are not zero-padded,
             // so 65 s shows "1:5".
-            string Minuts = ((int)Timer / 60).ToString();
-            string Seconds = (Timer % 60).ToString("f0");
+            string Minuts = ((int)Mathf.Round(Timer) / 60).ToString();
+            string Seconds = (Mathf.Round(Timer) % 60).ToString("f0");
             if (Timer <= 0){
                 MissionFailed();
             }

@@ -14,7 +14,7 @@ public class BossAnimation : MonoBehaviour {
     float AnimatedTime = 3.5f;
     bool AnimateAround;
     bool Animate;
-    bool AnimateTowards = true;
+    bool AnimateTowards;
     EnemyAI AI;
 
     Animator anim;

@@ -69,7 +69,7 @@ public class CameraManager : MonoBehaviour {
 
     void Start () {
 
-        if (Camera.main.transform == null)
+        if (Camera.main == null)
         {
             Debug.LogError("There is No Camera Taged as Main Camera");
         }
@@ -134,6 +134,9 @@ public class CameraManager : MonoBehaviour {
 
         if (Application.platform == RuntimePlatform.Android && Input.touchCount > 0){
             Touch touch = Input.GetTouch(0);
+            // Only a drag on the right half below turns the camera; any other touch stops it.
+            x = 0;
+            y = 0;
 
             switch(touch.phase){
                 case TouchPhase.Moved:

@@ -97,8 +97,8 @@ public class HelpInjured : MonoBehaviour
             Timer -= Time.deltaTime;
 
             // Integer minutes and rounded seconds with no zero padding, e.g. 65.2 s shows "1:5".
-            string minutes = ((int)Timer / 60).ToString();
-            string seconds = (Timer % 60).ToString("f0");
+            string minutes = ((int)Mathf.Round(Timer) / 60).ToString();
+            string seconds = (Mathf.Round(Timer) % 60).ToString("f0");
 
             if (Timer <= 0)
             {
@@ -111,6 +111,7 @@ public class HelpInjured : MonoBehaviour
                 Civilian.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
                 GameManager.Instance.Helping = false;
                 FindObjectOfType<ThirdPersonCharacterController>().CivilianPicked = false;
+                Civilian.GetComponent<Animator>().SetBool("Picked", false);
                 GameManager.Instance.HospitalsHandler(false, null);
                 UIManager.Instance.SuitToggleButton.interactable = true;
                 // Deactivating last runs OnDisable with MissionStart still set.

@@ -42,10 +42,10 @@ public class IKHandler : MonoBehaviour
     {
         // While this is true, FixedUpdate no longer moves LookAtTarget.
         EncounterObject = true;
+        LookAtTarget = target.transform;
         if (target.tag == "HumanAI")
         {
-            LookAtTarget = anim.GetBoneTransform(HumanBodyBones.Head);
+            LookAtTarget = target.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Head);
         }
-        LookAtTarget = target.transform;
     }
 }

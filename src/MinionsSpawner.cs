@@ -39,7 +39,7 @@ public class MinionsSpawner : MonoBehaviour
             AI.Patrolling = true;
             Spawns.Add(AI.gameObject);
 
-            int rand = Random.Range(0, 10);
+            int rand = Random.Range(0, 11);
             if (rand == 1 | rand == 5 | rand == 10) {
                 AI.isHuman = false;
                 AI.gameObject.SetActive(false);

@@ -51,7 +51,7 @@ public class SkinManager : MonoBehaviour
             UIManager.Instance.SkinRightButton.gameObject.SetActive(true);
             UIManager.Instance.Lock.SetActive(false);
         }
-        else if (CurrentSkin == skin.SpiderSkins.Length - 1)
+        else if (Skin == skin.SpiderSkins.Length - 1)
         {
             UIManager.Instance.SkinRightButton.gameObject.SetActive(false);
             UIManager.Instance.SkinLeftButton.gameObject.SetActive(true);
@@ -71,8 +71,9 @@ public class SkinManager : MonoBehaviour
 
         if (PlayerPrefs.GetInt("UnlockSkin" + skin.name + Skin) == 1)
         {
+            UIManager.Instance.Skintxt.text = "Owned";
 
-            if (PlayerPrefs.GetInt("Skin" + skin.name) == CurrentSkin)
+            if (PlayerPrefs.GetInt("Skin" + skin.name) == Skin)
             {
                 UIManager.Instance.SkinBuyButton.interactable = false;
                 UIManager.Instance.Skintxt.text = "Using";
@@ -87,7 +88,6 @@ public class SkinManager : MonoBehaviour
             }
 
             UIManager.Instance.SkinBuyButton.GetComponent<Image>().color = Color.green;
-            UIManager.Instance.Skintxt.text = "Owned";
             UIManager.Instance.Lock.SetActive(false);
         }
         else

@@ -57,10 +57,10 @@ public class ThugHunt : MonoBehaviour
     }
     void Update()
     {
-        if(MissionStart && !Story)
+        if(MissionStart && !Story && AllDead < numOfThugs)
         {
             float Dist = Vector3.Distance(transform.position, GameManager.Instance.Player.transform.position);
-            // Leaving the radius cancels the run. Deactivating with MissionStart still true lets
+            // Leaving the radius before every thug is beaten cancels the run. Deactivating with MissionStart still true lets
             // OnDisable queue reactivation.
             if (Dist > MissionRadiusArea)
             {

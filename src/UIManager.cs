@@ -87,12 +87,19 @@ public class UIManager : MonoBehaviour
     public void PauseGame()
     {
         Time.timeScale = 0;   
-        // While transported, the mode-switch buttons are hidden from the pause menu.
+        // While transported, the mode-switch buttons are hidden from the pause menu; back in the
+        // city they show again.
         if(GameManager.Instance.Transported)
         {
             CityButton.SetActive(false);
             ArenaButton.SetActive(false);
             RaceModeButton.SetActive(false);
+        }
+        else
+        {
+            CityButton.SetActive(true);
+            ArenaButton.SetActive(true);
+            RaceModeButton.SetActive(true);
         }
         PausePanel.SetActive(true);
     }

@@ -354,6 +354,11 @@ public class CoreTests
         Play.Do("touch 20 0");                                // a drag on the right half turns the view
         Play.Do("wait 0.5");
         Assert.NotEqual(yaw, Go("CameraManager").transform.eulerAngles.y);
+        Input.SetTouches(new Touch { position = new Vector2(100, 540), deltaPosition = new Vector2(20, 0), phase = TouchPhase.Moved });
+        Play.Do("wait 1");                                    // the finger on the left half turns nothing
+        yaw = Go("CameraManager").transform.eulerAngles.y;
+        Play.Do("wait 0.5");
+        Assert.Equal(yaw, Go("CameraManager").transform.eulerAngles.y, 0.01f);
         Play.Do("touch 0 0");
         Play.Do("wait 1");
         yaw = Go("CameraManager").transform.eulerAngles.y;

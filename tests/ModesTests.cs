@@ -43,9 +43,15 @@ public class ModesTests
         Assert.Equal("GameManager.Transported = True", Play.Do("show GameManager.Transported"));
         Assert.True(Vector3.Distance(PlayerAt, new Vector3(-600, 0, 0)) < 2);
         Assert.StartsWith("Transporter: inactive", Play.Do("show Transporter"));
+        Play.Do("call UIManager.PauseGame");
+        Assert.Equal("CityButton: inactive", Play.Do("show CityButton"));
+        Play.Do("call UIManager.ResumeGame");
         Play.Do("goto TransporterBack");
         Play.Do("wait 5");
         Assert.Equal("GameManager.Transported = False", Play.Do("show GameManager.Transported"));
+        Play.Do("call UIManager.PauseGame");                  // the mode buttons are back in the pause menu
+        Assert.Equal("CityButton: active", Play.Do("show CityButton"));
+        Play.Do("call UIManager.ResumeGame");
         Assert.True(Vector3.Distance(PlayerAt, new Vector3(30, 0, -24)) < 2);
         Assert.Equal("no object TransporterBack", Play.Do("show TransporterBack"));
         Play.Do("wait 60");

@@ -53,6 +53,10 @@ public class WorldTests
         Assert.True(Go("Boss").GetComponent<EnemyAI>().RoarEffect);
         Assert.Contains("Nobody stops me!", Pops());
         Assert.False(GameManager.Instance.Cam.enabled);
+        Play.Log.Clear();
+        Go("Enemy1").AddComponent<BossAnimation>();           // enabled while this intro runs: no intro of its own
+        Host.Run(0.1f);
+        Assert.DoesNotContain(Play.Log, l => l.Contains("Exception"));
     }
 
     [Fact]
@@ -167,6 +171,7 @@ public class WorldTests
         Assert.Equal(Go("Help1").transform, Go("Injured1").transform.parent);
         Assert.False(Active("Hospital1") || Active("Help1") || GameManager.Instance.Helping);
         Assert.False(Go("Player").GetComponent<ThirdPersonCharacterController>().CivilianPicked);
+        Assert.False(Go("Injured1").GetComponent<Animator>().GetBool("Picked"));
         Assert.Equal(0, Money);
     }
 
@@ -182,7 +187,8 @@ public class WorldTests
         Assert.Equal(1000, Money);
     }
 
-    static void Hunt()
+    /// <summary>Beats up the thugs; when leave, walks out of the area once the completion shows.</summary>
+    static void Hunt(bool leave = false)
     {
         Host.Run(1);                                         // a shown hunt hides its thugs 1 s later
         Take("Thugs1");
@@ -194,6 +200,11 @@ public class WorldTests
             Play.Do("input Attack 0");
             Host.Run(0.5f);
             Assert.True(Go("Thug" + i).GetComponent<States>().Health == 0);
+            if (leave && Active("MissionCompletePanel"))
+            {
+                Play.Do("goto Bomb1");
+                break;
+            }
         }
         Host.Run(3);
     }
@@ -210,6 +221,8 @@ public class WorldTests
         Host.Run(21);
         Assert.True(Active("Thugs1"));
         Assert.False(Active("Thug1"));
+        Hunt(true);                                          // leaving once all are beaten still pays
+        Assert.Equal(500, Money);
     }
 
     [Fact]
