@@ -60,8 +60,8 @@ public class ThugHunt : MonoBehaviour
         if(MissionStart && !Story && AllDead < numOfThugs)
         {
             float Dist = Vector3.Distance(transform.position, GameManager.Instance.Player.transform.position);
-            // Leaving the radius before every thug is beaten cancels the run. Deactivating with MissionStart still true lets
-            // OnDisable queue reactivation.
+            // Leaving the radius before every thug is beaten cancels the run. Deactivating with
+            // MissionStart still true lets OnDisable queue reactivation.
             if (Dist > MissionRadiusArea)
             {
                 MissionRestart();
