@@ -73,7 +73,7 @@ public class ArenaModeManager : MonoBehaviour
     void EnemySpawn (bool anim)
     {
         // The opponent spawns turned 180 degrees about Y.
-        Enemy = Instantiate (AI, enemySpawnPosition, Quaternion.Euler (new Vector3 (0, 180, 0))) as EnemyAI;
+        Enemy = Instantiate (AI, enemySpawnPosition, Quaternion.Euler (new Vector3 (0, 180, 0)));
         Destroy (Enemy.GetComponent<MapMarker> ());
         // Stays off until the countdown ends in Fight, so the opponent cannot react during the
         // intro.
@@ -152,7 +152,7 @@ public class ArenaModeManager : MonoBehaviour
         // Must name the same scene loaded in Arena, or the arena stays loaded.
         SceneManager.UnloadSceneAsync (ArenaName);   // unload arena scene
         // The player always returns to a fixed point 10 units above the world origin.
-        GameManager.Instance.Player.transform.position = Vector3.zero + new Vector3 (0, 10, 0);
+        GameManager.Instance.Player.transform.position = new Vector3 (0, 10, 0);
         GameManager.Instance.Player.transform.rotation = Quaternion.Euler (Vector3.zero);
         UIManager.Instance.HelpButton.gameObject.SetActive (true);
         ArenaAnim = false;

@@ -25,7 +25,7 @@ public class Attack : MonoBehaviour
     {
         states = GetComponent<States>();
         anim = GetComponent<Animator>();
-        Torso = anim.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Chest);
+        Torso = anim.GetBoneTransform(HumanBodyBones.Chest);
         rb = GetComponent<Rigidbody>();
         // Starts true so the first hit can land. The AttackDamage state behaviour clears it when
         // the hit state starts and sets it again when that state ends.
@@ -112,7 +112,7 @@ public class Attack : MonoBehaviour
         {
             //Radius
             Gizmos.color = Color.yellow;
-            Gizmos.DrawWireSphere(GetComponent<Animator>().GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Chest).transform.position, AttackRadius);
+            Gizmos.DrawWireSphere(GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Chest).position, AttackRadius);
         }
     }
 }

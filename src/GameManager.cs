@@ -508,7 +508,7 @@ public class GameManager : MonoBehaviour
             // The camera rig parent and camera are placed at fixed offsets before the free-look
             // camera is re-enabled.
             Camera.main.gameObject.transform.parent.transform.localPosition = new Vector3(0, 2, 0);
-            Camera.main.gameObject.transform.localPosition = new Vector3(0, -0.5f, 0 - 3.5f);
+            Camera.main.gameObject.transform.localPosition = new Vector3(0, -0.5f, -3.5f);
             Cam.enabled = true;
             Car = false;
             
@@ -593,7 +593,7 @@ public class GameManager : MonoBehaviour
         GameObject Effect = Instantiate(MonsterRoar);
         Monster.GetComponent<EnemyAI>().RoarEffect = Effect;
         Effect.transform.parent = Monster.transform;
-        Effect.transform.localPosition = Vector3.zero + new Vector3(0, 2, 0);
+        Effect.transform.localPosition = new Vector3(0, 2, 0);
         Effect.transform.localRotation = Quaternion.Euler(Vector3.zero);
         Destroy(Effect, 3);
     }

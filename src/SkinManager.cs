@@ -142,7 +142,7 @@ public class SkinManager : MonoBehaviour
     public void BuyYes()
     {
         PlayerPrefs.SetInt("UnlockSkin" + skin.name + CurrentSkin, 1);
-        StatesManager.Instance.Money(Mathf.RoundToInt(-Money));
+        StatesManager.Instance.Money(-Money);
         ShowSkin(CurrentSkin);
     }
 

@@ -101,7 +101,7 @@ public class TutorialManager : MonoBehaviour
             TutorialFocus[Currentnum].SetActive(true);
             TutorialFocus[Currentnum].transform.parent.gameObject.SetActive(true);
 
-            TutorialMsg.text = Tutorial[Currentnum].ToString();
+            TutorialMsg.text = Tutorial[Currentnum];
             Currentnum++;
         }
         // Counts every press, including the one that closes the tutorial.
@@ -155,7 +155,7 @@ public class TutorialManager : MonoBehaviour
             TutorialFocus[Currentnum].SetActive(true);
             TutorialFocus[Currentnum].transform.parent.gameObject.SetActive(true);
 
-            TutorialMsg.text = Tutorial[Currentnum].ToString();
+            TutorialMsg.text = Tutorial[Currentnum];
             Currentnum++;
         }
         TutorialNum++;
