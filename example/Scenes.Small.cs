@@ -31,7 +31,7 @@ public static partial class Scenes
     /// <summary>The arena, race and Transporter parts of "GamePlay"; GamePlay() calls it last.</summary>
     static void BuildModes(Transform canvas)
     {
-        // Arena (job 19). Its Fight, Retry and BackToCity buttons are Inspector-wired: `call ArenaModeManager.StartFight false`...
+        // Arena. Its Fight, Retry and BackToCity buttons are Inspector-wired: `call ArenaModeManager.StartFight false`...
         ArenaModeManager arena = Add<ArenaModeManager>(Obj("ArenaModeManager"));
         arena.ArenaName = ArenaName;
         arena.ArenaGround = Obj("ArenaGround", null, ArenaCenter);
@@ -54,7 +54,7 @@ public static partial class Scenes
         arena.BattleArenaPanel.SetActive(false);
         arena.BattleCompletePanel.SetActive(false);
 
-        // Race (job 20). Start, ResetRace and BackToCity are Inspector-wired: `call RaceModeManager.StartRace false`...
+        // Race. Start, ResetRace and BackToCity are Inspector-wired: `call RaceModeManager.StartRace false`...
         RaceModeManager race = Add<RaceModeManager>(Obj("RaceModeManager"));
         race.RaceTrackName = RaceTrackName;
         race.RewardMoney = 2000;
@@ -85,7 +85,7 @@ public static partial class Scenes
         positions.lapstxt = Label("Laps", race.PositionPanel.transform);
         FillArt(positions);
 
-        // Transporter (job 17): carries the player into the mission scene; comes back 60 s after use.
+        // Transporter: carries the player into the mission scene; comes back 60 s after use.
         GameObject gate = Box("Transporter", environment.transform, TransporterPos, new Vector3(3, 3, 3), true);
         Transporter transporter = Add<Transporter>(gate);
         transporter.SceneName = MissionSceneName;

@@ -1,4 +1,4 @@
-// Jobs 2-5, 7-10, 12, 22 and 23 of the "GamePlay" core, the money and store rules, and mends M1, M2, M4, M6, M7.
+// The "GamePlay" core: mode and character, player form, on foot, combat, progression, ads, store, skins, tutorial, screens and cameras, with the money and store rules.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -30,7 +30,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job02_ModeAndCharacter_FemaleBoughtThenPlayed()
+    public void ModeAndCharacter_FemaleBoughtThenPlayed()
     {
         Play.Start("GamePlay", () => PlayerPrefs.SetInt("Money", 3000));
         Play.Do("call CharacterSelection.ModeSelect 1");
@@ -55,7 +55,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job03_SuitUpSwapsModelJumpButtonsAndSkins()
+    public void SuitUpSwapsModelJumpButtonsAndSkins()
     {
         Play.Start();
         Play.Do("call GameManager.SuitUpToggle");
@@ -70,7 +70,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job04_WalkJumpDoubleJumpSwingAndWebCage()
+    public void WalkJumpDoubleJumpSwingAndWebCage()
     {
         Play.Start("GamePlay", () => { PlayerPrefs.SetInt("CanDoubleJump", 1); PlayerPrefs.SetInt("CanWebShoots", 1); });
         Rigidbody body = Player.GetComponent<Rigidbody>();
@@ -111,7 +111,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job05_AttackPopsDamage_SpecialAttack_DeathOfEnemyAndPlayer()
+    public void AttackPopsDamage_SpecialAttack_DeathOfEnemyAndPlayer()
     {
         Play.Start();
         States enemy = Enemy(new Vector3(0, 0, 1.5f), true);
@@ -161,7 +161,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job07_MoneyPointsUpgradesCapsulesSkills()
+    public void MoneyPointsUpgradesCapsulesSkills()
     {
         Play.Start();
         Assert.False(Active("UpgradeHealth"));
@@ -202,7 +202,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job08_AdsRefillPayDoubleAndLoadingBar()
+    public void AdsRefillPayDoubleAndLoadingBar()
     {
         Play.Start();
         Play.Do("call AdsReward.RewardedVideoCapsules");
@@ -226,7 +226,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job09_StoreInitialisesAnswersUnpaidAndGrantsApprovedGoods()
+    public void StoreInitialisesAnswersUnpaidAndGrantsApprovedGoods()
     {
         Play.Start();
         var controller = typeof(PurchasingScript).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic
@@ -249,7 +249,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job10_SkinsBrowseBuyUse()
+    public void SkinsBrowseBuyUse()
     {
         Play.Start("GamePlay", () => PlayerPrefs.SetInt("Money", 1200));
         Play.Do("call GameManager.SuitUpToggle");
@@ -274,7 +274,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job12_TutorialStepsSkipAndArenaSkip()
+    public void TutorialStepsSkipAndArenaSkip()
     {
         Play.Start();
         Assert.Equal("TutorialMsg: active, text \"Move with the joystick\"", Show("TutorialMsg"));
@@ -308,7 +308,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job22_PauseResumeMainMenuControlsFloatingTextFade()
+    public void PauseResumeMainMenuControlsFloatingTextFade()
     {
         Play.Start();
         Play.Do("call UIManager.PauseGame");
@@ -333,7 +333,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void Job23_CameraStatesOrbitsBobbingLightLookAtDemoButtonsAndCleanUp()
+    public void CameraStatesOrbitsBobbingLightLookAtDemoButtonsAndCleanUp()
     {
         Play.Start("GamePlay", () => { PlayerPrefs.SetInt("Mission", 5); PlayerPrefs.SetInt("Car", 1); });
         Play.Do("goto FreeCar");
@@ -341,7 +341,7 @@ public class CoreTests
         Play.Do("call GameManager.EnterCar");
         Assert.True(GameManager.Instance.Car && Go("FreeLookCam").GetComponent<RCC_Camera>().enabled);
         Play.Do("wait 0.5");
-        Play.Do("call GameManager.EnterCar");                 // out again: the camera is back behind the player [M10]
+        Play.Do("call GameManager.EnterCar");                 // out again: the camera is back behind the player
         Assert.Equal(new Vector3(0, -0.5f, -3.5f), Camera.main.transform.localPosition);
         Assert.True(!Go("FreeLookCam").GetComponent<RCC_Camera>().enabled && GameManager.Instance.Cam.enabled);
         Play.Do("call CameraManager.ChangeState Aim");
@@ -426,7 +426,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void M1_SavedCharacterPlays_M2_HerSkinsSwitch()
+    public void SavedCharacterPlays_HerSkinsSwitch()
     {
         Play.Start("GamePlay", () => PlayerPrefs.SetInt("Character", 2));
         Assert.True(Active("Female") && !Active("Male") && GameManager.Instance.isFemale);
@@ -435,7 +435,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void M4_RestartReloadsGamePlay()
+    public void RestartReloadsGamePlay()
     {
         Play.Start();
         GameManager first = GameManager.Instance;
@@ -446,7 +446,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void M6_UnlockAllUnlocksEveryHeroSkin()
+    public void UnlockAllUnlocksEveryHeroSkin()
     {
         Play.Start();
         UnityPurchasing.ApprovePurchase("unlockall_pack");
@@ -457,7 +457,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void M7_SavedSkinShowsAsCurrent()
+    public void SavedSkinShowsAsCurrent()
     {
         Play.Start("GamePlay", () => { PlayerPrefs.SetInt("SkinMaleHeroSkin", 2); PlayerPrefs.SetInt("UnlockSkinMaleHeroSkin2", 1); });
         Play.Do("call GameManager.SuitUpToggle");

@@ -1,4 +1,4 @@
-// Jobs 1, 17, 19 and 20: start-up and menus, the Transporter, the arena and the race.
+// Start-up and menus, the Transporter, the arena and the race.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,7 +9,7 @@ public class ModesTests
     static Vector3 PlayerAt { get { return GameObject.Find("Player").transform.position; } }
 
     [Fact]
-    public void Job01_SplashCountsWhileGamePlayLoadsThenTheFirstLoadShowsTheMenu()
+    public void SplashCountsWhileGamePlayLoadsThenTheFirstLoadShowsTheMenu()
     {
         Play.Start("Splash");
         Assert.Equal("LoadingText: active, text \"33%\"", Play.Do("show LoadingText"));
@@ -20,7 +20,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void M11_MainMenuOpensItsAddressesQuitsOnEscapeAndPlayLoadsTheGame()
+    public void MainMenuOpensItsAddressesQuitsOnEscapeAndPlayLoadsTheGame()
     {
         Play.Start("MainMenu");
         Play.Do("call MainMenu.RateApp");
@@ -35,7 +35,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void Job17_TransporterCarriesThePlayerToItsMissionSceneAndBack()
+    public void TransporterCarriesThePlayerToItsMissionSceneAndBack()
     {
         Play.Start();
         Play.Do("goto Transporter");
@@ -81,7 +81,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void Job19_ArenaFightWonReportsAndPaysThenBackToTheCity()
+    public void ArenaFightWonReportsAndPaysThenBackToTheCity()
     {
         Arena(() => PlayerPrefs.SetInt("Strength", 100));
         Play.Do("input Attack 1");
@@ -140,7 +140,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void Job20_RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
+    public void RaceRunsItsLapsShowsStandingsPaysTheFinishOnceAndReturns()
     {
         Race();
         int laps = PositionManager.Instance.TotalLaps;

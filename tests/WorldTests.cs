@@ -1,4 +1,4 @@
-// Jobs 6, 11, 13-16, 18, 21 of the "GamePlay" world, and the mission rules they rest on.
+// The "GamePlay" world: enemies, story, the side missions, cars and the map, and the mission rules they rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -29,7 +29,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job06_EnemySeesChasesAndIsLockedOn_SpawnerAdds_BossIntroRoars()
+    public void EnemySeesChasesAndIsLockedOn_SpawnerAdds_BossIntroRoars()
     {
         Play.Start();
         GameObject enemy = Go("Enemy1");
@@ -60,7 +60,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job11_StoryMissionStartsCompletesSavesAndRearms()
+    public void StoryMissionStartsCompletesSavesAndRearms()
     {
         Play.Start();
         Play.Do("click HelpButton");
@@ -92,7 +92,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void M12_StallVisitCompletesItsStoryMission()
+    public void StallVisitCompletesItsStoryMission()
     {
         Resume(1, false);
         Play.Do("click HelpButton");
@@ -104,7 +104,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job13_BombDefuse_CountsDownPaysAndComesBack()
+    public void BombDefuse_CountsDownPaysAndComesBack()
     {
         Resume(5);
         Take("Bomb1");
@@ -138,7 +138,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void M8_BombTimeUpBlowsUpThePlayerOnce()
+    public void BombTimeUpBlowsUpThePlayerOnce()
     {
         Resume(5);
         Take("Bomb1");
@@ -150,7 +150,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job14_HelpInjured_CarriesToHospitalAndPays()
+    public void HelpInjured_CarriesToHospitalAndPays()
     {
         Resume(5);
         Take("Help1");
@@ -176,7 +176,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job15_ThugHunt_KillingAllPaysAndTheReturnedHuntAgain()
+    public void ThugHunt_KillingAllPaysAndTheReturnedHuntAgain()
     {
         Resume(5);
         Hunt();
@@ -226,7 +226,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job16_FireRescue_HoseRescueAndSafePoint()
+    public void FireRescue_HoseRescueAndSafePoint()
     {
         Resume(5);
         Take("Fire1");
@@ -242,7 +242,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job18_Cars_DriveButtonEnterPaysOnceLeave()
+    public void Cars_DriveButtonEnterPaysOnceLeave()
     {
         Resume(2, false);
         Play.Do("click HelpButton");
@@ -287,7 +287,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void Job21_MapMarkersFollowAndFocus()
+    public void MapMarkersFollowAndFocus()
     {
         Resume(5);
         Host.Run(0.1f);
@@ -301,7 +301,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void M9_OptimizerChecksEveryGroupByRadius()
+    public void OptimizerChecksEveryGroupByRadius()
     {
         Resume(5);
         Host.Run(1.1f);
@@ -314,7 +314,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void M3_CarSwitchedOffHidesItsMarker()
+    public void CarSwitchedOffHidesItsMarker()
     {
         Resume(5);
         Host.Run(0.1f);
