@@ -26,8 +26,8 @@ public class FireRescueCivilian : MonoBehaviour
 
     void Update()
     {
-        // Only the copy the player carries (GameManager.obj) looks for the safe point.
-        if (!Original || GameManager.Instance.obj != gameObject)
+        // Only the copy the player carries (GameManager.CarriedCivilian) looks for the safe point.
+        if (!Original || GameManager.Instance.CarriedCivilian != gameObject)
         {
             return;
         }

@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector]
     public FireRescueCivilian FireCivilian;
     [HideInInspector]
-    public GameObject obj;
+    public GameObject CarriedCivilian;
 
     [HideInInspector]
     public GameObject CarEnterPlayer;
@@ -148,14 +148,14 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void DetectEffect(GameObject Canvas, float DestroyTime)
     {
-        GameObject a = Instantiate(Detect);
-        a.transform.parent = Canvas.transform;
-        a.transform.localPosition = Vector2.zero;
+        GameObject Effect = Instantiate(Detect);
+        Effect.transform.parent = Canvas.transform;
+        Effect.transform.localPosition = Vector2.zero;
 
-        a.transform.localRotation = Quaternion.Euler(Vector2.zero);
-        a.transform.localScale = new Vector3(1, 1, 1);
+        Effect.transform.localRotation = Quaternion.Euler(Vector2.zero);
+        Effect.transform.localScale = new Vector3(1, 1, 1);
 
-        Destroy(a, DestroyTime);
+        Destroy(Effect, DestroyTime);
     }
 
     /// <summary>
@@ -428,22 +428,22 @@ public class GameManager : MonoBehaviour
     {
         if (FireCivilian)
         {
-            obj = Instantiate(FireCivilian.gameObject, FireCivilian.transform.position, FireCivilian.transform.rotation);
-            obj.transform.parent = PickUpPoint.transform;
-            obj.GetComponent<Animator>().SetBool("Picked", true);
-            Destroy(obj.GetComponent<SphereCollider>());
-            Destroy(obj.GetComponent<BoxCollider>());
-            Destroy(obj.GetComponent<Rigidbody>());
+            CarriedCivilian = Instantiate(FireCivilian.gameObject, FireCivilian.transform.position, FireCivilian.transform.rotation);
+            CarriedCivilian.transform.parent = PickUpPoint.transform;
+            CarriedCivilian.GetComponent<Animator>().SetBool("Picked", true);
+            Destroy(CarriedCivilian.GetComponent<SphereCollider>());
+            Destroy(CarriedCivilian.GetComponent<BoxCollider>());
+            Destroy(CarriedCivilian.GetComponent<Rigidbody>());
             UIManager.Instance.RescueButton.gameObject.SetActive(false);
             FireCivilian.gameObject.SetActive(false);
-            obj.transform.localPosition = new Vector3(0, 0, 0);
-            obj.transform.localRotation = Quaternion.Euler(0, 0, 0);
+            CarriedCivilian.transform.localPosition = new Vector3(0, 0, 0);
+            CarriedCivilian.transform.localRotation = Quaternion.Euler(0, 0, 0);
             FireCivilian.SafePoint.gameObject.SetActive(true);
             FindObjectOfType<ThirdPersonCharacterController>().CivilianPicked = true;
             
             // The local pose is set again after 0.5 s, since the Picked animation can move the
             // copy during its first frames.
-            StartCoroutine(PickUp(obj));
+            StartCoroutine(PickUp(CarriedCivilian));
 
             // Cleared so pressing Rescue again does nothing until a new civilian is set.
             FireCivilian = null;
@@ -532,9 +532,9 @@ public class GameManager : MonoBehaviour
             StatesManager.Instance.Money(500);
             UIManager.Instance.MissionCompletePanel.SetActive(true);
             CurrentCar.transform.parent.gameObject.GetComponent<MapMarker>().NeedToHide();
-            GameObject carp = CurrentCar.transform.parent.gameObject;
+            GameObject carParent = CurrentCar.transform.parent.gameObject;
             CurrentCar.transform.parent = null;
-            carp.SetActive(false);
+            carParent.SetActive(false);
             MissionManager.Instance.NextMission();
             PlayerPrefs.SetInt("Car", 1);
         }
@@ -570,14 +570,14 @@ public class GameManager : MonoBehaviour
 
     public void EnemyDeathAI(States s)
     {
-        StartCoroutine(AI(s));
+        StartCoroutine(EnemyDeath(s));
 
     }
 
     /// <summary>
     /// IsDead is set only after 2.5 s, leaving time for the death animation.
     /// </summary>
-    IEnumerator AI(States s)
+    IEnumerator EnemyDeath(States s)
     {
         yield return new WaitForSeconds(2.5f);
         s.IsDead = true;

@@ -7,7 +7,7 @@ public class SkinManager : MonoBehaviour
 
 
     private int CurrentSkin;
-    private int Money;
+    private int Cost;
     private Skins skin;
 
     private void Awake()
@@ -92,10 +92,10 @@ public class SkinManager : MonoBehaviour
         }
         else
         {
-            Money = skin.SkinCost[Skin];
-            UIManager.Instance.Skintxt.text = Money.ToString("f0");
+            Cost = skin.SkinCost[Skin];
+            UIManager.Instance.Skintxt.text = Cost.ToString("f0");
 
-            if (Money <= PlayerPrefs.GetInt("Money"))
+            if (Cost <= PlayerPrefs.GetInt("Money"))
             {
                 UIManager.Instance.SkinBuyButton.interactable = true;
                 UIManager.Instance.SkinBuyButton.GetComponentInChildren<TMPro.TextMeshProUGUI>().text = "Buy";
@@ -142,7 +142,7 @@ public class SkinManager : MonoBehaviour
     public void BuyYes()
     {
         PlayerPrefs.SetInt("UnlockSkin" + skin.name + CurrentSkin, 1);
-        StatesManager.Instance.Money(-Money);
+        StatesManager.Instance.Money(-Cost);
         ShowSkin(CurrentSkin);
     }
 

@@ -21,7 +21,7 @@ public class StatesManager : MonoBehaviour
     /// Local counts of restore capsules, overwritten from PlayerPrefs by CapsulesHandle in Start,
     /// so the initial 5 only applies before Start runs.
     /// </summary>
-    int Health = 5, Stamina = 5;
+    int HealthCapsules = 5, StaminaCapsules = 5;
     public int DoubleJumpCost = 1000;
     public int WebShootCost = 5000;
 
@@ -94,20 +94,20 @@ public class StatesManager : MonoBehaviour
     {
         int count = PlayerPrefs.GetInt("HealthCap", 0);
         PlayerPrefs.SetInt("HealthCap", count);
-        Health = count;
+        HealthCapsules = count;
 
         count = PlayerPrefs.GetInt("StaminaCap", 0);
         PlayerPrefs.SetInt("StaminaCap", count);
-        Stamina = count;
-        UIManager.Instance.HealthCapsules.text = Health.ToString();
-        UIManager.Instance.StaminaCapsules.text = Stamina.ToString();
+        StaminaCapsules = count;
+        UIManager.Instance.HealthCapsules.text = HealthCapsules.ToString();
+        UIManager.Instance.StaminaCapsules.text = StaminaCapsules.ToString();
     }
     /// <summary>
     /// With no capsules left, opens the capsule panel and pauses play instead of healing.
     /// </summary>
     public void RegainHealth()
     {
-        if(Health <= 0)
+        if(HealthCapsules <= 0)
         {
             UIManager.Instance.CapuslesPanel.SetActive(true);
             GameManager.Instance.GamePlayTimeScale(0);
@@ -121,9 +121,9 @@ public class StatesManager : MonoBehaviour
         GameManager.Instance.Player.GetComponent<States>().Health = GameManager.Instance.Player.GetComponent<States>().maxHealth;
         UIManager.Instance.PlayerHealthBar.value = GameManager.Instance.Player.GetComponent<States>().Health;
         // Spend one capsule only after the heal succeeded, then persist and show the new count.
-        Health--;
-        PlayerPrefs.SetInt("HealthCap", Health);
-        UIManager.Instance.HealthCapsules.text = Health.ToString();
+        HealthCapsules--;
+        PlayerPrefs.SetInt("HealthCap", HealthCapsules);
+        UIManager.Instance.HealthCapsules.text = HealthCapsules.ToString();
         GameManager.Instance.HealPlayer();
     }
     /// <summary>
@@ -132,7 +132,7 @@ public class StatesManager : MonoBehaviour
     /// </summary>
     public void RegainStamina()
     {
-        if (Stamina <= 0)
+        if (StaminaCapsules <= 0)
         {
             UIManager.Instance.CapuslesPanel.SetActive(true);
             GameManager.Instance.GamePlayTimeScale(0);
@@ -146,9 +146,9 @@ public class StatesManager : MonoBehaviour
         GameManager.Instance.Player.GetComponent<Animator>().SetBool("Tired", false);
         GameManager.Instance.Player.GetComponent<ThirdPersonInputController>().Drained = false;
         UIManager.Instance.PlayerStaminaBar.value = GameManager.Instance.Player.GetComponent<States>().Stamina;
-        Stamina--;
-        PlayerPrefs.SetInt("StaminaCap", Stamina);
-        UIManager.Instance.StaminaCapsules.text = Stamina.ToString();
+        StaminaCapsules--;
+        PlayerPrefs.SetInt("StaminaCap", StaminaCapsules);
+        UIManager.Instance.StaminaCapsules.text = StaminaCapsules.ToString();
         GameManager.Instance.HealPlayer();
     }
     /// <summary>

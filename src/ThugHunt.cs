@@ -10,7 +10,7 @@ public class ThugHunt : MonoBehaviour
     public string MissionInfo;
     public int MissionRewardAmount = 500;
     public GameObject[] Thugs;
-    int AllDead , numOfThugs;
+    int Killed , numOfThugs;
     public float MissionRadiusArea;
     public float ReactiveTime = 60;
     public GameObject Transporter;
@@ -57,7 +57,7 @@ public class ThugHunt : MonoBehaviour
     }
     void Update()
     {
-        if(MissionStart && !Story && AllDead < numOfThugs)
+        if(MissionStart && !Story && Killed < numOfThugs)
         {
             float Dist = Vector3.Distance(transform.position, GameManager.Instance.Player.transform.position);
             // Leaving the radius before every thug is beaten cancels the run. Deactivating with
@@ -83,14 +83,14 @@ public class ThugHunt : MonoBehaviour
     public void CheckThugsHunt()
     {
         // Each call counts one kill and schedules its own completion check a second later.
-        AllDead++;
+        Killed++;
         StartCoroutine(MissionComplete());
     }
 
     IEnumerator MissionComplete()
     {
         yield return new WaitForSeconds(1);
-        if (AllDead == numOfThugs)
+        if (Killed == numOfThugs)
         {
             UIManager.Instance.MissionComplete();
             GetComponent<MapMarker>().NeedToHide();
@@ -132,7 +132,7 @@ public class ThugHunt : MonoBehaviour
         MissionStart = true;
         // The target is fixed at start and kills reset, so a replay counts from zero.
         numOfThugs = Thugs.Length;
-        AllDead = 0;
+        Killed = 0;
         GameManager.Instance.MapFocus(GetComponent<MapMarker>(), true);
         for (int i = 0; i < Thugs.Length; i++)
         {

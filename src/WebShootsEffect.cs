@@ -18,12 +18,12 @@ public class WebShootsEffect : MonoBehaviour
     /// <summary>
     /// The enemy needs FieldOfView, BoxCollider, EnemyAI and Animator, or this throws.
     /// </summary>
-    private void WebHitReaction(Collider other,GameObject obj)
+    private void WebHitReaction(Collider other,GameObject cage)
     {
         other.GetComponent<FieldOfView>().enabled = false;
         other.GetComponent<BoxCollider>().enabled = false;
         other.GetComponent<EnemyAI>().WebHit = true;
         other.GetComponent<Animator>().SetBool("WebHit", true);
-        other.GetComponent<EnemyAI>().WebHitEffectFunc(obj);
+        other.GetComponent<EnemyAI>().WebHitEffectFunc(cage);
     }
 }
