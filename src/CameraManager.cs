@@ -309,7 +309,7 @@ public class CameraManager : MonoBehaviour {
                             break;
                     }
 
-                    Debug.DrawRay(pivotPointi, direction * 1, Color.red);
+                    Debug.DrawRay(pivotPointi, direction, Color.red);
 
                     if (Physics.Raycast(pivotPointi, direction, out hit, 0.4f, ignoreLayers))
                     {

@@ -97,9 +97,9 @@ public class EnemyAI : MonoBehaviour
     /// </summary>
     bool Arrived()
     {
-        Vector3 left = Destination - transform.position;
-        left.y = 0;
-        return left.magnitude < 1f;
+        Vector3 remaining = Destination - transform.position;
+        remaining.y = 0;
+        return remaining.magnitude < 1f;
     }
 
     /// <summary>
